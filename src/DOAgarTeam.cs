@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class DOAgarTeam : MonoBehaviour {
+    [SerializeField] private DOAgarTeamConfig _config;
+
+    private static DOAgarTeam _instance = null;
+    public static DOAgarTeam i {
+        get { return _instance;  }
+    }
+
+    public bool isMode {get; private set;}
+
+    public DOAgarTeamConfig config {
+        get { return _config; }
+    }
+
+    private void Awake() {
+        _instance = this;
+
+        if(DOAgarApp.isInitialize) {
+            isMode = DOAgarApp.i.type == DOAgarGameServerParameters.Type.TEAM;
+        } 
+    }
+
+    public int GetTeam() {
+        return Random.Range(0, _config.teamNumber);
+    }
+
+    public Color GetColor(int num) {
+        Color _color = _config.teamsColors[num];
+        _color.r += _RandomDelta();
+        _color.b += _RandomDelta();
+        _color.g += _RandomDelta();
+        return _color;
+    }
+
+    private float _RandomDelta() {
+        return Random.Range(-_config.colorDelta, config.colorDelta);
+    }
+}

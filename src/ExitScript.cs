@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class ExitScript : MonoBehaviour {
+
+	/// <summary>
+	/// Escape is also what the Android back key reports.
+	/// </summary>
+	void FixedUpdate () {
+		if (Input.GetKeyDown(KeyCode.Escape)) {
+			Application.Quit();
+		}
+	}
+}
