@@ -1,5 +1,4 @@
 using System.Collections;
-using GarteraFramework;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using GarteraFramework;
 using UnityEngine;
 
 /// <summary>

@@ -1,0 +1,4 @@
+public interface DOIValueTimerListener
+{
+	void OnValueTimerStep(float value);
+}

@@ -1,0 +1,4 @@
+public interface DOUIIListBoxListener
+{
+	void OnClickListItem(DOUIListItem item);
+}

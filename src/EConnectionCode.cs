@@ -1,0 +1,6 @@
+public enum EConnectionCode
+{
+	OK,
+	VER_OK,
+	VER_FAILED
+}

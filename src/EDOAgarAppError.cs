@@ -1,0 +1,5 @@
+public enum EDOAgarAppError
+{
+	NONE,
+	FULL_ROOM
+}
