@@ -1,0 +1,161 @@
+// Stand-in for UnityEngine's legacy networking API: its types, and the not-connected behaviour (no transport here).
+using System;
+using System.Collections.Generic;
+using StandIn;
+
+namespace UnityEngine
+{
+	public enum RPCMode { Server = 0, Others = 1, OthersBuffered = 5, All = 2, AllBuffered = 6 }
+
+	public enum NetworkConnectionError
+	{
+		NoError = 0, ConnectionFailed = 15, AlreadyConnectedToServer = 16, TooManyConnectedPlayers = 18,
+		CreateSocketOrThreadFailure = -2, IncorrectParameters = -3, AlreadyConnectedToAnotherServer = -1,
+	}
+
+	public enum NetworkDisconnection { LostConnection = 20, Disconnected = 19 }
+
+	[AttributeUsage(AttributeTargets.Method)]
+	public sealed class RPC : Attribute { }
+
+	public struct NetworkPlayer
+	{
+		internal readonly int index;
+		internal NetworkPlayer(int index) { this.index = index; }
+
+		public static bool operator ==(NetworkPlayer lhs, NetworkPlayer rhs) { return lhs.index == rhs.index; }
+		public static bool operator !=(NetworkPlayer lhs, NetworkPlayer rhs) { return lhs.index != rhs.index; }
+		public override bool Equals(object o) { return o is NetworkPlayer p && p.index == index; }
+		public override int GetHashCode() { return index; }
+		public override string ToString() { return index.ToString(); }
+	}
+
+	public struct NetworkViewID
+	{
+		// id 0 is unassigned; scene views carry their scene's number, allocated ones their owner.
+		internal readonly int id;
+		internal readonly int ownerIndex;
+		internal readonly bool scene;
+
+		internal NetworkViewID(int id, int ownerIndex, bool scene) { this.id = id; this.ownerIndex = ownerIndex; this.scene = scene; }
+
+		// Unique per scene (by registration number) and build order.
+		internal static NetworkViewID Scene(int sceneIndex, int order) { return new NetworkViewID((sceneIndex + 1) * 100000 + order, 0, true); }
+
+		public static NetworkViewID unassigned { get { return default(NetworkViewID); } }
+		public NetworkPlayer owner { get { return new NetworkPlayer(ownerIndex); } }
+
+		public static bool operator ==(NetworkViewID lhs, NetworkViewID rhs) { return lhs.Equals(rhs); }
+		public static bool operator !=(NetworkViewID lhs, NetworkViewID rhs) { return !lhs.Equals(rhs); }
+		public override bool Equals(object o) { return o is NetworkViewID v && v.id == id && v.ownerIndex == ownerIndex && v.scene == scene; }
+		public override int GetHashCode() { return HashCode.Combine(id, ownerIndex, scene); }
+
+		public override string ToString()
+		{
+			if (id == 0) return "Unassigned";
+			return scene ? "SceneID: " + id : "AllocatedID: " + id + " (owner " + ownerIndex + ")";
+		}
+	}
+
+	public struct NetworkMessageInfo
+	{
+		readonly NetworkPlayer _sender;
+		readonly double _timestamp;
+
+		internal NetworkMessageInfo(NetworkPlayer sender, double timestamp) { _sender = sender; _timestamp = timestamp; }
+
+		public NetworkPlayer sender { get { return _sender; } }
+		public double timestamp { get { return _timestamp; } }
+	}
+
+	// Values written or read by OnSerializeNetworkView, in order.
+	public sealed class BitStream
+	{
+		internal readonly Queue<int> values = new Queue<int>();
+		readonly bool _writing;
+
+		internal BitStream(bool writing) { _writing = writing; }
+
+		public bool isWriting { get { return _writing; } }
+
+		public void Serialize(ref int value)
+		{
+			if (_writing) values.Enqueue(value);
+			else if (values.Count > 0) value = values.Dequeue();
+		}
+	}
+
+	public static class Network
+	{
+		// Connection state; only a transport changes it. Not connected: every view is ours, player 0.
+		internal static bool _isServer, _isClient;
+		internal static NetworkPlayer _player;
+		internal static readonly List<NetworkPlayer> _connections = new List<NetworkPlayer>();
+		static int _lastViewID;
+
+		internal static bool connected { get { return _isServer || _isClient; } }
+
+		internal static void Reset()
+		{
+			_isServer = _isClient = false;
+			_player = new NetworkPlayer(0);
+			_connections.Clear();
+			_lastViewID = 0;
+			NetworkView.registry.Clear();
+		}
+
+		public static bool isServer { get { return _isServer; } }
+		public static bool isClient { get { return _isClient; } }
+		public static NetworkPlayer player { get { return _player; } }
+		public static NetworkPlayer[] connections { get { return _connections.ToArray(); } }
+
+		// Seconds on a clock shared by every process of this machine.
+		public static double time { get { return (DateTime.UtcNow - DateTime.UnixEpoch).TotalSeconds; } }
+
+		public static NetworkViewID AllocateViewID() { return new NetworkViewID(++_lastViewID, _player.index, false); }
+
+		// Not connected: a local copy whose views get IDs allocated here (before Awake).
+		public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group)
+		{
+			return Cloner.Instantiate(prefab, (position, rotation), go =>
+			{
+				foreach (NetworkView v in NetworkView.InTree(go)) v.viewID = AllocateViewID();
+			});
+		}
+
+		public static void Destroy(GameObject gameObject) { Object.Destroy(gameObject); }
+
+		public static void Destroy(NetworkViewID viewID)
+		{
+			NetworkView view = NetworkView.Find(viewID);
+			if (view != null) Object.Destroy(view.gameObject);
+		}
+
+		public static void RemoveRPCs(NetworkPlayer playerID) { }
+		public static void RemoveRPCs(NetworkViewID viewID) { }
+		public static void DestroyPlayerObjects(NetworkPlayer playerID) { }
+
+		public static NetworkConnectionError Connect(string IP, int remotePort)
+		{
+			Engine.Print("Network.Connect " + IP + ":" + remotePort + ": no transport");
+			return NetworkConnectionError.ConnectionFailed;
+		}
+
+		public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat)
+		{
+			Engine.Print("Network.InitializeServer port " + listenPort + ": no transport");
+			return NetworkConnectionError.CreateSocketOrThreadFailure;
+		}
+
+		public static void CloseConnection(NetworkPlayer target, bool sendDisconnectionNotification) { }
+		public static void Disconnect() { }
+		public static void Disconnect(int timeout) { }
+		public static bool HavePublicAddress() { return false; }
+
+		// Where NetworkView.RPC goes: a transport sends it; not connected, it is only printed.
+		internal static void Send(NetworkView view, string name, string to, object[] args)
+		{
+			Engine.Print("RPC " + name + " to " + to + " on " + view.name + ": not connected");
+		}
+	}
+}
