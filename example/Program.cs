@@ -1,5 +1,8 @@
-// The console start: sets the engine stand-in up, loads the `app` scene and runs the frame loop on typed commands.
+// The console start: what the Unity player does here. Sets the engine stand-in up, registers the
+// scenes and prefabs built in code, loads `app` and runs the frame loop on typed commands.
+//   dotnet run --project example -- [client|main-server|room] [--setting value ...]
 using System;
+using System.Collections.Generic;
 using System.IO;
 using StandIn;
 
@@ -7,9 +10,58 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		Engine.ResourcesPath = Path.Combine("example", "Resources");
+		Setup(args);
 		if (!Engine.Start()) return 0;
 		Engine.Run(Console.In);
 		return 0;
+	}
+
+	// Everything but the loop: the tests call this, then step the engine themselves.
+	public static void Setup(string[] args)
+	{
+		Settings.Parse(args);
+		Directory.SetCurrentDirectory(Settings.Get("data", Settings.ExampleFolder));
+		Engine.ResourcesPath = Path.Combine(Settings.ExampleFolder, "Resources");
+		Engine.PlayerPrefsPath = Path.GetFullPath(Settings.Get("prefs", "playerprefs.txt"));
+		Layers.Setup();
+		AppScene.Register();
+		MenuScene.Register();
+		MatchScene.Register();
+	}
+}
+
+// The start mode and the `--name value` settings from the command line.
+public static class Settings
+{
+	static readonly Dictionary<string, string> _values = new Dictionary<string, string>();
+
+	public static string Mode { get; private set; }
+
+	public static void Parse(string[] args)
+	{
+		_values.Clear();
+		Mode = "client";
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i].StartsWith("--") && i + 1 < args.Length) _values[args[i].Substring(2)] = args[++i];
+			else Mode = args[i];
+		}
+	}
+
+	public static string Get(string name, string fallback) { return _values.TryGetValue(name, out string v) ? v : fallback; }
+	public static int GetInt(string name, int fallback) { return int.Parse(Get(name, fallback.ToString())); }
+
+	// The folder of example.csproj (its Resources and data files), found upward from the program.
+	public static string ExampleFolder
+	{
+		get
+		{
+			for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+			{
+				if (File.Exists(Path.Combine(dir.FullName, "example.csproj"))) return dir.FullName;
+				if (File.Exists(Path.Combine(dir.FullName, "example", "example.csproj"))) return Path.Combine(dir.FullName, "example");
+			}
+			return Directory.GetCurrentDirectory();
+		}
 	}
 }

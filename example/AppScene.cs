@@ -1,0 +1,58 @@
+// The `app` scene, built in code as Unity's scene file would hold it: the app coordinator with its
+// config, saved data, ads, Google Play and version check, the network object and the server message
+// window, all kept across scenes.
+using System.Collections.Generic;
+using StandIn;
+using UnityEngine;
+
+public static class AppScene
+{
+	public static void Register()
+	{
+		Engine.RegisterScene("app", Build);
+	}
+
+	static void Build()
+	{
+		GameObject net = Inspector.Node("NET");
+		net.AddComponent<DontDestroyOnLoad>();
+		NetworkView view = net.AddComponent<NetworkView>();
+		net.AddComponent<DOAgarMainClient>().Set("_net", view);
+		net.AddComponent<DOAgarMainServer>();
+		net.AddComponent<DOAgarServerMessageAdapter>().Set("_net", view);
+
+		GameObject message = Inspector.Ui("ServerMessage", null, 800, 480);
+		message.AddComponent<DontDestroyOnLoad>();
+		DOAgarServerMessage messageCode = message.AddComponent<DOAgarServerMessage>();
+		GameObject window = Inspector.Ui("Window", message, 400, 200, false);
+		messageCode.Set("_window", window).Set("_textui", Inspector.Label("Text", window));
+		Inspector.Button("Close", window, messageCode, "ClosMessage");
+
+		GameObject app = Inspector.Node("App");
+		app.AddComponent<DontDestroyOnLoad>();
+		DOAgarConfig config = app.AddComponent<DOAgarConfig>();
+		config.playerConfig.name = "Player";
+		int mainPort = Settings.GetInt("main-port", 25000);
+		config.servers = new List<DOAgarGameServerParameters>
+		{
+			new DOAgarGameServerParameters("Main 127.0.0.1", "127.0.0.1", mainPort, DOAgarGameServerParameters.Type.FFA),
+			new DOAgarGameServerParameters("Main localhost", "localhost", mainPort, DOAgarGameServerParameters.Type.FFA),
+		};
+
+		DOAgarLocalData data = app.AddComponent<DOAgarLocalData>()
+			.Set("_showNet", true).Set("_showMass", true).Set("_showName", true).Set("_showTop", true)
+			.Set("_leftcontrol", true).Set("_nickname", "Player");
+		DOAgarAdmob admob = app.AddComponent<DOAgarAdmob>().Set("_period", 3);
+		var board = new Gartera.GoogleLeaderboard { name = "BestScore", id = "BestScore" };
+		Gartera.GoogleLeaderboards boards = app.AddComponent<Gartera.GoogleLeaderboards>()
+			.Set("_leaderboards", new[] { board });
+		DOAgarGooglePlay google = app.AddComponent<DOAgarGooglePlay>().Set("_leaderboards", boards);
+		DOAgarVersion version = app.AddComponent<DOAgarVersion>()
+			.Set("_minVersion", System.Enum.Parse<EAppVersion>(Settings.Get("min-version", "V1_0_0")))
+			.Set("_maxVersion", System.Enum.Parse<EAppVersion>(Settings.Get("max-version", "NEW_VER")));
+
+		app.AddComponent<DOAgarApp>()
+			.Set("_config", config).Set("_localData", data).Set("_admob", admob).Set("_google", google)
+			.Set("_version", version).Set("_NETobject", net);
+	}
+}
