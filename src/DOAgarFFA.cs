@@ -53,6 +53,7 @@ public class DOAgarFFA : MonoBehaviour {
         }
 
         if (test) {
+            _isStartTimeOut = true;
             _field.ActivateGenerator(test);
             CreateNewPlayer();
             return;
