@@ -134,6 +134,7 @@ public class DOAgarApp : MonoBehaviour
 
     void Start()
     {
+        if (_startServer) { DOAgarMainServer.i.StartServer(); return; }
         StartCoroutine(LoadingMenu()); 
     }
 

@@ -71,6 +71,6 @@ public class DOAgarMainClient : MonoBehaviour {
     }
 
     private void _OnVersionCheckOK() {
-        if (DOAgarMainMenu.i != null) DOAgarMainMenu.i.OnFailedConnection(EConnectionCode.VER_OK); 
+        if (DOAgarMainMenu.i != null) DOAgarMainMenu.i.OnSuccessConnection(EConnectionCode.OK); 
     }
 }

@@ -120,7 +120,6 @@ namespace StandIn
 			Loop.Reset();
 			Physics.Reset();
 			Input.Reset();
-			Network.Reset();
 			PlayerPrefs.Forget();
 			Resources.Forget();
 			Commands.extra.Clear();
@@ -136,6 +135,8 @@ namespace StandIn
 			DebugBuild = true;
 			Output = Console.Out;
 			SetLayers(new[] { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" });
+			// Last: the transport adds its frame hook and the `rpc` command.
+			Network.Reset();
 		}
 		#endregion
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's legacy networking API: its types, and the not-connected behaviour (no transport here).
+// Stand-in for UnityEngine's legacy networking API: its types and connection state (the work is done by Transport).
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -87,7 +87,7 @@ namespace UnityEngine
 
 	public static class Network
 	{
-		// Connection state; only a transport changes it. Not connected: every view is ours, player 0.
+		// Connection state; only the transport changes it. Not connected: every view is ours, player 0.
 		internal static bool _isServer, _isClient;
 		internal static NetworkPlayer _player;
 		internal static readonly List<NetworkPlayer> _connections = new List<NetworkPlayer>();
@@ -97,11 +97,10 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			_isServer = _isClient = false;
-			_player = new NetworkPlayer(0);
-			_connections.Clear();
+			Transport.Stop();
 			_lastViewID = 0;
 			NetworkView.registry.Clear();
+			Transport.Install();
 		}
 
 		public static bool isServer { get { return _isServer; } }
@@ -112,50 +111,42 @@ namespace UnityEngine
 		// Seconds on a clock shared by every process of this machine.
 		public static double time { get { return (DateTime.UtcNow - DateTime.UnixEpoch).TotalSeconds; } }
 
+		// Unique across peers: the ID carries its owner.
 		public static NetworkViewID AllocateViewID() { return new NetworkViewID(++_lastViewID, _player.index, false); }
 
-		// Not connected: a local copy whose views get IDs allocated here (before Awake).
+		// A copy here whose views get IDs allocated here (before Awake); connected, every peer makes it too, by prefab name.
 		public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group)
 		{
 			return Cloner.Instantiate(prefab, (position, rotation), go =>
 			{
 				foreach (NetworkView v in NetworkView.InTree(go)) v.viewID = AllocateViewID();
+				if (connected) Transport.Instantiated(prefab.name, go, position, rotation, group);
 			});
 		}
 
-		public static void Destroy(GameObject gameObject) { Object.Destroy(gameObject); }
-
-		public static void Destroy(NetworkViewID viewID)
+		public static void Destroy(GameObject gameObject)
 		{
-			NetworkView view = NetworkView.Find(viewID);
-			if (view != null) Object.Destroy(view.gameObject);
+			NetworkView view = gameObject != null ? gameObject.GetComponent<NetworkView>() : null;
+			if (view != null && view.viewID != NetworkViewID.unassigned) Destroy(view.viewID);
+			else Object.Destroy(gameObject);
 		}
 
-		public static void RemoveRPCs(NetworkPlayer playerID) { }
-		public static void RemoveRPCs(NetworkViewID viewID) { }
-		public static void DestroyPlayerObjects(NetworkPlayer playerID) { }
+		public static void Destroy(NetworkViewID viewID) { Transport.Destroy(viewID, null); }
 
-		public static NetworkConnectionError Connect(string IP, int remotePort)
-		{
-			Engine.Print("Network.Connect " + IP + ":" + remotePort + ": no transport");
-			return NetworkConnectionError.ConnectionFailed;
-		}
+		public static void RemoveRPCs(NetworkPlayer playerID) { Transport.RemoveRPCs(playerID); }
+		public static void RemoveRPCs(NetworkViewID viewID) { Transport.RemoveRPCs(viewID); }
+		public static void DestroyPlayerObjects(NetworkPlayer playerID) { Transport.DestroyPlayerObjects(playerID.index, null); }
+
+		public static NetworkConnectionError Connect(string IP, int remotePort) { return Transport.Connect(IP, remotePort); }
 
 		public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat)
 		{
-			Engine.Print("Network.InitializeServer port " + listenPort + ": no transport");
-			return NetworkConnectionError.CreateSocketOrThreadFailure;
+			return Transport.InitializeServer(connections, listenPort);
 		}
 
-		public static void CloseConnection(NetworkPlayer target, bool sendDisconnectionNotification) { }
-		public static void Disconnect() { }
-		public static void Disconnect(int timeout) { }
+		public static void CloseConnection(NetworkPlayer target, bool sendDisconnectionNotification) { Transport.CloseConnection(target, sendDisconnectionNotification); }
+		public static void Disconnect() { Transport.Disconnect(); }
+		public static void Disconnect(int timeout) { Transport.Disconnect(); }
 		public static bool HavePublicAddress() { return false; }
-
-		// Where NetworkView.RPC goes: a transport sends it; not connected, it is only printed.
-		internal static void Send(NetworkView view, string name, string to, object[] args)
-		{
-			Engine.Print("RPC " + name + " to " + to + " on " + view.name + ": not connected");
-		}
 	}
 }

@@ -29,8 +29,8 @@ namespace UnityEngine
 			return registry.TryGetValue(viewID, out NetworkView v) && v != null ? v : null;
 		}
 
-		public void RPC(string name, RPCMode mode, params object[] args) { Network.Send(this, name, mode.ToString(), args); }
-		public void RPC(string name, NetworkPlayer target, params object[] args) { Network.Send(this, name, "player " + target, args); }
+		public void RPC(string name, RPCMode mode, params object[] args) { Transport.Rpc(this, name, (int)mode, default(NetworkPlayer), args); }
+		public void RPC(string name, NetworkPlayer target, params object[] args) { Transport.Rpc(this, name, -1, target, args); }
 
 		// The views of an object tree, depth-first in component order (how Network.Instantiate hands out IDs).
 		internal static List<NetworkView> InTree(GameObject go, List<NetworkView> list = null)
