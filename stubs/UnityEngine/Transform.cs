@@ -25,6 +25,8 @@ namespace UnityEngine
 			get { return _parent; }
 			set
 			{
+				// The same parent again changes nothing (the child keeps its place among its siblings).
+				if (value == _parent) return;
 				// Keeps the world position, rotation and scale, as the engine does.
 				Vector3 pos = position, scale = lossyScale;
 				Quaternion rot = rotation;
