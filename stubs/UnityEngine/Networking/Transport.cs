@@ -428,8 +428,8 @@ namespace UnityEngine
 		#endregion
 
 		#region The typed command
-		// rpc PATH METHOD ARG...: an RPC to the others from the object at PATH; arguments are int, float,
-		// true/false or string ("double quotes" for spaces).
+		// rpc PATH METHOD ARG...: an RPC to the others, buffered for later ones too, from the object at PATH;
+		// arguments are int, float, true/false or string ("double quotes" for spaces).
 		static void RpcCommand(string[] words)
 		{
 			List<object> parts = Regex.Matches(string.Join(" ", words), "\"([^\"]*)\"|(\\S+)")
@@ -438,7 +438,7 @@ namespace UnityEngine
 			GameObject go = Engine.Find(parts[0].ToString());
 			NetworkView view = go != null ? go.GetComponent<NetworkView>() : null;
 			if (view == null) { Engine.Print("error: no NetworkView at " + parts[0]); return; }
-			view.RPC(parts[1].ToString(), RPCMode.Others, parts.Skip(2).ToArray());
+			view.RPC(parts[1].ToString(), RPCMode.OthersBuffered, parts.Skip(2).ToArray());
 		}
 
 		static object Parse(string word)
