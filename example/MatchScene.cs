@@ -7,7 +7,7 @@ using Bonus = DOAgarBonuses.Bonus;
 public static class MatchScene
 {
 	// The playing area: a square of this side centred on the origin.
-	public const float FieldSize = 40;
+	public const float FieldSize = 30;
 
 	public static void Register()
 	{
@@ -50,7 +50,8 @@ public static class MatchScene
 		escape.code = KeyCode.Escape;
 		escape.target = new Gartera.ObjectEvent { target = root, method = "OnEscape" };
 
-		BuildSkins();
+		// Avatars for the circles' faces.
+		MenuScene.BuildSkins(null);
 	}
 
 	static DOAgarBonuses.BonusAndProb Prob(Bonus bonus, float prob)
@@ -79,8 +80,8 @@ public static class MatchScene
 
 		GameObject generator = Inspector.Node("Generator", go, false);
 		DOAgarBallsGenerator balls = generator.AddComponent<DOAgarBallsGenerator>().Set("_run", true).Set("_area", area.transform)
-			.Set("_balls", food).Set("_ball", MatchPrefabs.Food).Set("_startCount", 60).Set("_maxBallsCount", 120)
-			.Set("_time4NewBall", 0.5f).Set("_numberOfSaws", 3).Set("_sawPrefab", MatchPrefabs.Saw).Set("_sawsObject", saws);
+			.Set("_balls", food).Set("_ball", MatchPrefabs.Food).Set("_startCount", 120).Set("_maxBallsCount", 200)
+			.Set("_time4NewBall", 0.25f).Set("_numberOfSaws", 3).Set("_sawPrefab", MatchPrefabs.Saw).Set("_sawsObject", saws);
 		generator.AddComponent<NetworkView>();
 
 		GameObject holes = Inspector.Node("BlackHoles", go);
@@ -107,18 +108,5 @@ public static class MatchScene
 		box.offset = offset;
 		box.size = size;
 		go.AddComponent<DOAgarFieldBound>().Set("_side", side);
-	}
-
-	// Avatars for the circles' faces (a stand-in until the menu's skins builder is shared).
-	static void BuildSkins()
-	{
-		GameObject root = Inspector.Node("SkinSprites");
-		DOSpriteManager flags = Inspector.Node("Flags", root).AddComponent<DOSpriteManager>().Set("_resourcePath", "Skins/Flags");
-		DOSpriteManager smiles = Inspector.Node("Smiles", root).AddComponent<DOSpriteManager>().Set("_resourcePath", "Skins/Smiles");
-		var managers = new DOSkinsManager.DFactory().Set("_keys", new[] { "Flags", "Smiles" }).Set("_values", new[] { flags, smiles });
-		DOSkinsManager manager = root.AddComponent<DOSkinsManager>().Set("_spritesManagersConfig", managers);
-		var types = new DOAgarSkins.DFactory().Set("_keys", new[] { DOAgarSkins.Type.FLAGS, DOAgarSkins.Type.SMILES })
-			.Set("_values", new[] { "Flags", "Smiles" });
-		root.AddComponent<DOAgarSkins>().Set("_typeToStringConfig", types).Set("_manager", manager);
 	}
 }

@@ -4,39 +4,44 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 
-// The single game as the player starts it: the client program, the menu stage, then DOAgarApp.StartSingleGame
-// (the menu's single button), stepped in-process.
+// The single game as the player starts it: the client program, the menu, its single game button, stepped
+// in-process.
 class Match : IDisposable
 {
-	readonly string _dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+	readonly string _cwd = Directory.GetCurrentDirectory();
+	readonly string _dir = Directory.CreateTempSubdirectory().FullName;
 	public readonly StringWriter Log = new StringWriter();
 
-	// quiet: food and saws as given (none by default), no bonuses, a black hole only if asked.
-	public Match(bool quiet = true, int food = 0, int saws = 0, bool blackHole = false)
+	// With the avatar flag_2; food and saws as given (none by default), no bonuses, a black hole only if asked.
+	public Match(int food = 0, int saws = 0, bool blackHole = false)
 	{
-		Directory.CreateDirectory(_dir);
 		Engine.Reset();
 		Program.Setup(new[] { "client", "--data", _dir, "--prefs", Path.Combine(_dir, "prefs.txt") });
 		Engine.Output = Log;
 		Engine.Start();
 		Engine.StepSeconds(0.2f);
+		Engine.Command("click Menu/Skins/Flags/Items/Item_2");
+		Engine.Step(2);
 		// What the menu's Play copies from its settings.
 		DOAgarApp.i.config.playerConfig.isLeftController = true;
 		DOAgarApp.i.config.playerConfig.showMass = DOAgarApp.i.config.playerConfig.showName = true;
 		DOAgarApp.i.config.playerConfig.showTop = true;
-		DOAgarApp.i.StartSingleGame();
+		Engine.Command("click Menu/Single");
 		Engine.Step();
-		if (quiet)
-		{
-			Fields.Set(Field.ballsGenerator, "_startCount", food);
-			Fields.Set(Field.ballsGenerator, "_numberOfSaws", saws);
-			Fields.Set(Field.ballsGenerator, "_maxBallsCount", food);
-			if (!blackHole) Field.bhManager.CancelInvoke("_BlackHoleAppear");
-			Field.bonusGenerator.CancelInvoke("Generate");
-		}
+		// The scene is loaded, its generators not yet started.
+		Fields.Set(Field.ballsGenerator, "_startCount", food);
+		Fields.Set(Field.ballsGenerator, "_numberOfSaws", saws);
+		Fields.Set(Field.ballsGenerator, "_maxBallsCount", food);
+		if (!blackHole) Field.bhManager.CancelInvoke("_BlackHoleAppear");
+		Field.bonusGenerator.CancelInvoke("Generate");
 	}
 
-	public void Dispose() { Directory.Delete(_dir, true); }
+	public void Dispose()
+	{
+		Engine.Reset();
+		Directory.SetCurrentDirectory(_cwd);
+		Directory.Delete(_dir, true);
+	}
 
 	public static DOAgarGameField Field { get { return DOAgarGameField.i; } }
 	public static DOAgarPlayerController Player { get { return DOAgarFFA.i.playerController; } }

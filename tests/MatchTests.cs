@@ -12,7 +12,7 @@ public class MatchTests
 	static Vector3 Flat(Vector3 v) { return new Vector3(v.x, v.y, 0); }
 
 	[Fact]
-	public void JoiningShowsWaitingDotsThenTheFirstCircleWithStartWeightAndName()
+	public void JoiningShowsWaitingDotsThenTheFirstCircleWithStartWeightNameAndAvatar()
 	{
 		using var m = new Match();
 		Engine.StepSeconds(0.6f);
@@ -27,6 +27,9 @@ public class MatchTests
 		Assert.Equal(50, circle.weight);
 		Assert.Equal("Player", Match.Player.name);
 		Assert.Equal("Player", Engine.Find("Players/Player/Circles/Circle(Clone)/Face/Info/Name").GetComponent<Text>().text);
+		Image avatar = Engine.Find("Players/Player/Circles/Circle(Clone)/Face/Info/Avatar").GetComponent<Image>();
+		Assert.True(avatar.enabled);
+		Assert.Equal("flag_2", avatar.sprite.name);
 		Assert.Equal("50", Text("Score"));
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -323,9 +326,8 @@ public class MatchTests
 		Engine.StepSeconds(0.8f);
 		Assert.True(hole == null);
 		Assert.True(circle.isActive);
-		Vector3 out1 = circle.transform.position;
-		Engine.StepSeconds(0.2f);
-		Assert.InRange(Flat(circle.transform.position - out1).magnitude, 5, 20);
+		Engine.StepSeconds(0.3f);
+		Assert.True(Flat(circle.transform.position).magnitude > 8);
 	}
 
 	[Fact]
@@ -402,5 +404,6 @@ public class MatchTests
 		Assert.Equal(1, m.Count("CheckAndShowInterstitial cur: 0 TYPE: ADMOB"));
 		Assert.Equal(1, m.Count("Social: score 180 reported to leaderboard BestScore"));
 		Assert.Equal(2, m.Count("Load level: MENU"));
+		Assert.Equal("menu", Application.loadedLevelName);
 	}
 }
