@@ -57,6 +57,9 @@ public class MatchTests
 		Match.Do("touch 0 0 400 400");
 		Match.Do("touch none", 60);
 		Assert.InRange(Match.Player.camera.orthographicSize, 2.1f, 2.3f);
+		circle.weight = 2000;
+		Engine.StepSeconds(1);
+		Assert.InRange(Match.Player.camera.orthographicSize, 3.4f, 3.6f);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -100,14 +103,20 @@ public class MatchTests
 		using var m = new Match();
 		DOAgarPlayerCircle circle = m.Joined();
 		circle.weight = 400;
-		Engine.StepSeconds(0.2f);
+		Match.Place(circle, -5, 0);
+		Match.Do("axis 1 0");
+		Match.Do("axis 0 0", 10);
 		Match.Do("key Space", 10);
 		Assert.Equal(2, Match.Circles.Length);
 		Assert.All(Match.Circles, c => Assert.InRange(c.weight, 199, 200));
 		Assert.All(Match.Circles, c => Assert.Equal(Layers.PlayerBall, c.gameObject.layer));
 		Assert.InRange(float.Parse(Text("Union/Time")), 31, 32);
 
-		Engine.StepSeconds(5);
+		Engine.StepSeconds(1);
+		// The new part went the way the circle moved.
+		Assert.InRange(Match.Circles[1].transform.position.x - Match.Circles[0].transform.position.x, 2, 10);
+		Assert.InRange(Match.Circles[1].transform.position.y - Match.Circles[0].transform.position.y, -1, 1);
+		Engine.StepSeconds(4);
 		Assert.All(Match.Circles, c => Assert.Equal(Layers.Mine, c.gameObject.layer));
 		Assert.Equal(2, Match.Circles.Length);
 		Engine.StepSeconds(30);
@@ -312,6 +321,10 @@ public class MatchTests
 		Engine.StepSeconds(9);
 		DOAgarBlackHole hole = Match.Under<DOAgarBlackHole>("Field/BlackHoles").Single();
 		Match.Place(hole, 0, 0);
+		Match.Place(circle, 6, 0);
+		Match.Place(light, 6, 0);
+		Engine.StepSeconds(0.5f);
+		Assert.InRange(circle.transform.position.x, 5, 5.5f);
 		Match.Place(circle, 0, 0);
 		Match.Place(light, 0, 0);
 		Engine.Step(2);
@@ -320,7 +333,7 @@ public class MatchTests
 		Assert.False(circle.isActive);
 		Assert.False(Engine.Find("Players/Player/Circles/Circle(Clone)/Face").activeSelf);
 
-		Engine.StepSeconds(19.2f);
+		Engine.StepSeconds(18.7f);
 		Assert.InRange(hole.transform.localScale.x, 1, 3.5f);
 		Assert.False(circle.isActive);
 		Engine.StepSeconds(0.8f);
