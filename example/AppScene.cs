@@ -32,6 +32,8 @@ public static class AppScene
 		app.AddComponent<DontDestroyOnLoad>();
 		DOAgarConfig config = app.AddComponent<DOAgarConfig>();
 		config.playerConfig.name = "Player";
+		config.playerConfig.isLeftController = config.playerConfig.showMass = config.playerConfig.showNet = true;
+		config.playerConfig.showName = config.playerConfig.showTop = true;
 		int mainPort = Settings.GetInt("main-port", 25000);
 		config.servers = new List<DOAgarGameServerParameters>
 		{

@@ -95,6 +95,9 @@ public class DOAgarSaw : MonoBehaviour
 	public void Initialize (bool __test)
 	{
 		_test=__test;
+		// Offline the saw is found by its view ID too (DOAgarPlayerCircle.SawRPC).
+		if (_test)
+			_net.viewID=Network.AllocateViewID ();
 		_SetWeightOwner(_RandomWeight ());
 	}
 

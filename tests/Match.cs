@@ -22,10 +22,6 @@ class Match : IDisposable
 		Engine.StepSeconds(0.2f);
 		Engine.Command("click Menu/Skins/Flags/Items/Item_2");
 		Engine.Step(2);
-		// What the menu's Play copies from its settings.
-		DOAgarApp.i.config.playerConfig.isLeftController = true;
-		DOAgarApp.i.config.playerConfig.showMass = DOAgarApp.i.config.playerConfig.showName = true;
-		DOAgarApp.i.config.playerConfig.showTop = true;
 		Engine.Command("click Menu/Single");
 		Engine.Step();
 		// The scene is loaded, its generators not yet started.

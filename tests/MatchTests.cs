@@ -178,6 +178,18 @@ public class MatchTests
 		Engine.Step(2);
 		Assert.Equal(16, Match.Circles.Length);
 		Assert.All(Match.Circles, c => Assert.InRange(c.weight, 124, 126));
+
+		// At the circle limit the circle loses weight instead and the saw is pushed.
+		DOAgarPlayerCircle heavy = Match.Circles[0];
+		Match.Place(heavy, 10, 10);
+		Engine.Step();
+		heavy.weight = 3000;
+		Match.Place(heavy, 0.5f, 0);
+		Engine.Step(2);
+		Assert.Equal(16, Match.Circles.Length);
+		Assert.InRange(heavy.weight, 1900, 1960);
+		Assert.True(saw.GetComponent<Rigidbody2D>().velocity.x < 0);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
