@@ -55,6 +55,17 @@ public static class AppScene
 
 		app.AddComponent<DOAgarApp>()
 			.Set("_config", config).Set("_localData", data).Set("_admob", admob).Set("_google", google)
-			.Set("_version", version).Set("_NETobject", net).Set("_startServer", Settings.Mode == "main-server");
+			.Set("_version", version).Set("_NETobject", net).Set("_startServer", Settings.Mode == "main-server")
+			.Set("_startRoom", Settings.Mode == "room").Set("_serverParameters", Room());
+	}
+
+	// The room a `room` start serves: `--type FFA|TEAM`, and `--port`, `--max`, `--name` defaulting to the
+	// room of that type in gameservers.txt (FFA 1 on 25001, TEAM 1 on 25002, maximum 10).
+	static DOAgarGameServerParameters Room()
+	{
+		var type = System.Enum.Parse<DOAgarGameServerParameters.Type>(Settings.Get("type", "FFA"));
+		bool team = type == DOAgarGameServerParameters.Type.TEAM;
+		return new DOAgarGameServerParameters(Settings.Get("name", team ? "TEAM 1" : "FFA 1"), "127.0.0.1",
+			Settings.GetInt("port", team ? 25002 : 25001), type) { maxConnections = Settings.GetInt("max", 10) };
 	}
 }

@@ -78,7 +78,9 @@ public static class MatchPrefabs
 	// (its shooter passes it) and becomes SmallBall when it stops.
 	static void BuildShotBall(GameObject go)
 	{
+		// Its view sends the server's flight and size to the clients.
 		NetworkView view = go.AddComponent<NetworkView>();
+		view.observed = go.transform;
 		Rigidbody2D rb = go.AddComponent<Rigidbody2D>();
 		go.AddComponent<CircleCollider2D>();
 		go.AddComponent<Gartera.YRigidbodyTranslate>().rb = rb;
@@ -100,7 +102,10 @@ public static class MatchPrefabs
 		face.AddComponent<DOAgarSawFace>().Set("_anim", anim).Set("_saw", saw);
 		GameObject trigger = Sensor(go, Layers.Trigger);
 		trigger.tag = "Saw";
-		saw.Set("_net", go.AddComponent<NetworkView>()).Set("_trigger", trigger.AddComponent<DOAgarSawTrigger>().Set("_saw", saw))
+		// Its view sends where the server pushes it to the clients.
+		NetworkView view = go.AddComponent<NetworkView>();
+		view.observed = go.transform;
+		saw.Set("_net", view).Set("_trigger", trigger.AddComponent<DOAgarSawTrigger>().Set("_saw", saw))
 			.Set("_face", face.GetComponent<SpriteRenderer>()).Set("_sizePeriod", 10f).Set("_rb", rb).Set("_collider", body);
 	}
 
@@ -138,11 +143,12 @@ public static class MatchPrefabs
 			.Set("_trigger", Sensor(go, Layers.Trigger).AddComponent<DOAgarBonusSawTrigger>().Set("_saw", saw));
 	}
 
-	// Its trigger (BlackHole layer, meets circle triggers) and look wake up when the manager starts it.
+	// Its trigger (BlackHole layer, meets circle triggers) wakes up when the server's manager starts it; its
+	// look is on from the start, as clients never start it.
 	static void BuildBlackHole(GameObject go)
 	{
 		DOAgarBlackHole hole = go.AddComponent<DOAgarBlackHole>();
-		GameObject look = Face(go, "Look", false).gameObject;
+		GameObject look = Face(go, "Look").gameObject;
 		hole.Set("_net", go.AddComponent<NetworkView>()).Set("_power", 0.03f).Set("_sizeAnim", look)
 			.Set("_trigger", Sensor(go, Layers.BlackHole, 0.15f, "Trigger", false).AddComponent<DOAgarBlackHoleTrigger>().Set("_bh", hole));
 	}
@@ -275,10 +281,12 @@ public static class MatchPrefabs
 		Text score = At(Inspector.Ui("Score", root, 200, 30), -300, 220).AddComponent<Text>();
 		GameObject union = At(Inspector.Ui("Union", root, 200, 30, false), 0, 160);
 		Text unionTime = Inspector.Label("Time", union);
-		GameObject sync = At(Inspector.Ui("Sync", root, 300, 40), 0, 0);
+		// The waiting dots: off until the player's code shows them (its own player only), driven by that code.
+		GameObject sync = At(Inspector.Ui("Sync", root, 300, 40, false), 0, 0);
 		Text dots = sync.AddComponent<Text>();
 		DOWaitingDots waiting = sync.AddComponent<DOWaitingDots>();
 		waiting.textUI = dots;
+		waiting.startAtLoad = false;
 
 		GameObject top = At(Inspector.Ui("Top", root, 200, 150), 290, 150);
 		DOagarLeaderboardControl control = top.AddComponent<DOagarLeaderboardControl>();

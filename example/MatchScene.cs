@@ -20,8 +20,8 @@ public static class MatchScene
 		GameObject root = Inspector.Node("FFA");
 		NetworkView view = root.AddComponent<NetworkView>();
 		DOAgarFFAClient client = root.AddComponent<DOAgarFFAClient>();
-		var room = new DOAgarGameServerParameters("Room", "127.0.0.1", 25001, DOAgarGameServerParameters.Type.FFA) { maxConnections = 10 };
-		DOAgarFFAServer server = root.AddComponent<DOAgarFFAServer>().Set("_parameters", room).Set("_maxConnections", 10);
+		// The room's parameters come with DOAgarApp's start (the `room` mode's settings).
+		DOAgarFFAServer server = root.AddComponent<DOAgarFFAServer>();
 		GameObject players = Inspector.Node("Players");
 		GameObject sync = Inspector.Node("PlayersSync");
 		DOAgarPlayersSync playersSync = sync.AddComponent<DOAgarPlayersSync>().Set("_net", sync.AddComponent<NetworkView>());

@@ -23,6 +23,7 @@ public static class Program
 		Directory.SetCurrentDirectory(Settings.Get("data", Settings.ExampleFolder));
 		Engine.ResourcesPath = Path.Combine(Settings.ExampleFolder, "Resources");
 		Engine.PlayerPrefsPath = Path.GetFullPath(Settings.Get("prefs", "playerprefs.txt"));
+		if (Settings.Get("seed", null) != null) Engine.RandomSeed = Settings.GetInt("seed", 0);
 		Layers.Setup();
 		AppScene.Register();
 		MenuScene.Register();

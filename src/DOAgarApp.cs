@@ -17,7 +17,7 @@ public class DOAgarApp : MonoBehaviour
     [SerializeField] DOAgarVersion _version;
     [SerializeField] GameObject _NETobject;
 
-    private DOAgarGameServerParameters _serverParameters;
+    [SerializeField] private DOAgarGameServerParameters _serverParameters;
     private bool _isSingle;
 
     private static DOAgarApp _instance;
@@ -135,6 +135,7 @@ public class DOAgarApp : MonoBehaviour
     void Start()
     {
         if (_startServer) { DOAgarMainServer.i.StartServer(); return; }
+        if (_startRoom) { StartGame(_serverParameters); return; }
         StartCoroutine(LoadingMenu()); 
     }
 

@@ -59,6 +59,7 @@ public class DOAgarFFA : MonoBehaviour {
             return;
         }
 
+        if (DOAgarApp.i.startRoom) { _server.StartServer(DOAgarApp.i.serverParameters); return; }
         StartCoroutine(WatingForStart());
         _client.ConnectToServer(DOAgarApp.i.serverParameters.ip, DOAgarApp.i.serverParameters.port);
     }

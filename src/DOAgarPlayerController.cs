@@ -348,8 +348,6 @@ public class DOAgarPlayerController : MonoBehaviour
 
 	private void _SyncOff()
 	{
-		if (!_isSync) return;
-
 		_ui.WaitingForSynchronization(true);
 		_isSync = false;
 		Invoke("_LostConnection", 20f);

@@ -48,13 +48,16 @@ sealed class ExampleProcess : IDisposable
 
 	public string Output { get { lock (_lines) return string.Join("\n", _lines); } }
 
-	// The first output line matching the pattern (a regex), waiting for it; fails with the whole output.
-	public string WaitFor(string pattern, double seconds = 20)
+	// How many output lines there are so far (a mark for WaitFor's `from`).
+	public int Lines { get { lock (_lines) return _lines.Count; } }
+
+	// The first output line (from line `from` on) matching the pattern (a regex), waiting for it; fails with the whole output.
+	public string WaitFor(string pattern, double seconds = 20, int from = 0)
 	{
 		var regex = new Regex(pattern);
 		DateTime end = DateTime.UtcNow.AddSeconds(seconds);
 		lock (_lines)
-			for (int seen = 0; ; )
+			for (int seen = from; ; )
 			{
 				for (; seen < _lines.Count; seen++)
 					if (regex.IsMatch(_lines[seen])) return _lines[seen];

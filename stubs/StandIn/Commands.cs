@@ -129,9 +129,9 @@ namespace StandIn
 			sb.Append(path).Append(" layer=").Append(layer.Length > 0 ? layer : go.layer.ToString())
 				.Append(" pos=").Append(V(t.position)).Append(" scale=").Append(V(t.localScale));
 			if (go.GetComponent<Text>() is Text text) sb.Append(" text=\"").Append(text.text).Append('"');
+			if (go.GetComponent<SpriteRenderer>() is SpriteRenderer sprite) sb.Append(" color=").Append(C(sprite.color));
 			if (go.GetComponent<Image>() is Image img)
-				sb.Append(" image=").Append(img.sprite != null ? img.sprite.name : "none").Append(" color=")
-					.Append(string.Format(Inv, "({0:F2}, {1:F2}, {2:F2}, {3:F2})", img.color.r, img.color.g, img.color.b, img.color.a))
+				sb.Append(" image=").Append(img.sprite != null ? img.sprite.name : "none").Append(" color=").Append(C(img.color))
 					.Append(string.Format(Inv, " fill={0:F2} enabled={1}", img.fillAmount, img.enabled ? "true" : "false"));
 			sb.Append('\n');
 			if (fields)
@@ -147,6 +147,7 @@ namespace StandIn
 		}
 
 		static string V(Vector3 v) { return string.Format(Inv, "({0:F2}, {1:F2}, {2:F2})", v.x, v.y, v.z); }
+		static string C(Color c) { return string.Format(Inv, "({0:F2}, {1:F2}, {2:F2}, {3:F2})", c.r, c.g, c.b, c.a); }
 
 		static string Value(object v)
 		{

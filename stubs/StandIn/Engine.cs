@@ -23,6 +23,9 @@ namespace StandIn
 		public static bool DebugBuild { get; set; }
 		public static TextWriter Output { get; set; }
 
+		// Seeds UnityEngine.Random (the same draws in the same order on every run); Reset unseeds it.
+		public static int? RandomSeed { set { UnityEngine.Random.Seed(value); } }
+
 		// Layer names by number (up to 32).
 		public static void SetLayers(string[] names)
 		{
@@ -134,6 +137,7 @@ namespace StandIn
 			ScreenHeight = 480;
 			DebugBuild = true;
 			Output = Console.Out;
+			RandomSeed = null;
 			SetLayers(new[] { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" });
 			// Last: the transport adds its frame hook and the `rpc` command.
 			Network.Reset();

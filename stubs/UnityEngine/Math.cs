@@ -162,6 +162,9 @@ namespace UnityEngine
 	{
 		static System.Random _rng = new System.Random();
 
+		// The host's seed (Engine.RandomSeed); null: a fresh, unseeded sequence.
+		internal static void Seed(int? seed) { _rng = seed.HasValue ? new System.Random(seed.Value) : new System.Random(); }
+
 		// Both ends included for floats; the maximum is excluded for ints.
 		public static float Range(float min, float max) { return min + (float)_rng.NextDouble() * (max - min); }
 		public static int Range(int min, int max) { return max <= min ? min : _rng.Next(min, max); }

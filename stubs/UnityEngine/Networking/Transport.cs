@@ -66,6 +66,9 @@ namespace UnityEngine
 		static int _max, _lastPlayer;
 		// The server's buffered calls (instantiates and buffered RPCs), in order, as sent.
 		static readonly List<(Msg msg, byte[] frame)> _buffer = new List<(Msg, byte[])>();
+		// State synchronization: what each observed view of ours sent last, and when the next round goes.
+		static readonly Dictionary<NetworkViewID, string> _sentStates = new Dictionary<NetworkViewID, string>();
+		static double _nextStates;
 
 		internal static void Install()
 		{
@@ -90,6 +93,7 @@ namespace UnityEngine
 			_server = null;
 			_clients.Clear();
 			_buffer.Clear();
+			_sentStates.Clear();
 			Network._isServer = Network._isClient = false;
 			Network._player = new NetworkPlayer(0);
 			Network._connections.Clear();
@@ -244,6 +248,7 @@ namespace UnityEngine
 				}
 				catch (Exception x) { Engine.Report(x); }
 			}
+			SendStates();
 		}
 
 		static void OnServer(Peer peer, Ev ev, byte[] body)
@@ -262,6 +267,7 @@ namespace UnityEngine
 				Network._connections.Add(new NetworkPlayer(peer.player));
 				peer.Send(Wire.Encode(new Msg { kind = Kind.Welcome, player = peer.player }));
 				foreach (var b in _buffer) peer.Send(b.frame);
+				_sentStates.Clear();
 				Engine.Print("Network: player " + peer.player + " connected");
 				Engine.Broadcast("OnPlayerConnected", new NetworkPlayer(peer.player));
 				return;
@@ -272,6 +278,7 @@ namespace UnityEngine
 			switch (m.kind)
 			{
 				case Kind.Rpc: Route(m, Frame(body), peer); break;
+				case Kind.State: SendAll(Frame(body), peer); ApplyState(m); break;
 				case Kind.Instantiate: Instantiate(m, Frame(body), peer); break;
 				case Kind.Destroy: Destroy(m.view, peer); break;
 				case Kind.DestroyPlayer: DestroyPlayerObjects(m.player, peer); break;
@@ -303,6 +310,7 @@ namespace UnityEngine
 				case Kind.Full: EndClient("OnFailedToConnect", NetworkConnectionError.TooManyConnectedPlayers); break;
 				case Kind.Close: EndClient("OnDisconnectedFromServer", NetworkDisconnection.Disconnected); break;
 				case Kind.Rpc: Run(m); break;
+				case Kind.State: ApplyState(m); break;
 				case Kind.Instantiate: Engine.InstantiatePrefab(m.name, m.pos, m.rot, m.ids); break;
 				case Kind.Destroy: Destroy(m.view, peer); break;
 				case Kind.DestroyPlayer: DestroyPlayerObjects(m.player, peer); break;
@@ -424,6 +432,37 @@ namespace UnityEngine
 		{
 			if (Network._isServer) _buffer.RemoveAll(b => b.msg.player == player.index);
 			else if (Network._isClient) _server.Send(Wire.Encode(new Msg { kind = Kind.RemovePlayer, player = player.index }));
+		}
+		#endregion
+
+		#region State synchronization
+		// 15 times a second, each active view of ours that observes a Transform sends its position, rotation and
+		// scale when they changed (ReliableDeltaCompressed; every time when Unreliable): the server to every client,
+		// a client through the server.
+		static void SendStates()
+		{
+			if (!Network.connected || Network.time < _nextStates) return;
+			_nextStates = Network.time + 1.0 / 15;
+			foreach (NetworkView v in NetworkView.registry.Values.ToArray())
+			{
+				if (v == null || !(v.observed is Transform t) || v.stateSynchronization == NetworkStateSynchronization.Off || !v.isMine || !v.gameObject.activeInHierarchy) continue;
+				var state = new object[] { t.position, t.rotation, t.localScale };
+				string key = Convert.ToBase64String(Wire.Encode(new Msg { kind = Kind.Rpc, name = "", args = state }));
+				if (v.stateSynchronization == NetworkStateSynchronization.ReliableDeltaCompressed && _sentStates.TryGetValue(v.viewID, out string last) && last == key) continue;
+				_sentStates[v.viewID] = key;
+				byte[] frame = Wire.Encode(new Msg { kind = Kind.State, view = v.viewID, name = "", player = Network.player.index, time = Network.time, args = state });
+				if (Network._isServer) SendAll(frame, null);
+				else _server.Send(frame);
+			}
+		}
+
+		static void ApplyState(Msg m)
+		{
+			NetworkView v = NetworkView.Find(m.view);
+			if (v == null || !(v.observed is Transform t) || v.isMine) return;
+			t.position = (Vector3)m.args[0];
+			t.rotation = (Quaternion)m.args[1];
+			t.localScale = (Vector3)m.args[2];
 		}
 		#endregion
 

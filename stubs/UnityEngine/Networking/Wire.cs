@@ -5,18 +5,18 @@ using System.IO;
 
 namespace UnityEngine
 {
-	internal enum Kind : byte { Welcome, Full, Close, Rpc, Instantiate, Destroy, DestroyPlayer, RemoveView, RemovePlayer }
+	internal enum Kind : byte { Welcome, Full, Close, Rpc, Instantiate, Destroy, DestroyPlayer, RemoveView, RemovePlayer, State }
 
 	internal sealed class Msg
 	{
 		internal Kind kind;
 		internal int player;          // Welcome: the client's number; Rpc, Instantiate: the sender; DestroyPlayer, RemovePlayer: whose
-		internal NetworkViewID view;  // Rpc, Destroy, RemoveView; Instantiate: its first view (what RemoveRPCs drops it by)
+		internal NetworkViewID view;  // Rpc, State, Destroy, RemoveView; Instantiate: its first view (what RemoveRPCs drops it by)
 		internal string name;         // Rpc: the method; Instantiate: the prefab
 		internal int mode = -1;       // Rpc: an RPCMode, or -1 for one player (target)
 		internal int target;
 		internal double time;         // the sender's Network.time when sent
-		internal object[] args;
+		internal object[] args;       // Rpc; State: the observed state
 		internal Vector3 pos;
 		internal Quaternion rot;
 		internal int group;
@@ -39,7 +39,7 @@ namespace UnityEngine
 			{
 				case Kind.Welcome: case Kind.DestroyPlayer: case Kind.RemovePlayer: w.Write(m.player); break;
 				case Kind.Destroy: case Kind.RemoveView: Raw(w, m.view, typeof(NetworkViewID)); break;
-				case Kind.Rpc:
+				case Kind.Rpc: case Kind.State:
 					Raw(w, m.view, typeof(NetworkViewID));
 					w.Write(m.name);
 					w.Write((sbyte)m.mode);
@@ -74,7 +74,7 @@ namespace UnityEngine
 			{
 				case Kind.Welcome: case Kind.DestroyPlayer: case Kind.RemovePlayer: m.player = r.ReadInt32(); break;
 				case Kind.Destroy: case Kind.RemoveView: m.view = (NetworkViewID)Read(r, typeof(NetworkViewID)); break;
-				case Kind.Rpc:
+				case Kind.Rpc: case Kind.State:
 					m.view = (NetworkViewID)Read(r, typeof(NetworkViewID));
 					m.name = r.ReadString();
 					m.mode = r.ReadSByte();
