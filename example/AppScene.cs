@@ -54,5 +54,6 @@ public static class AppScene
 		app.AddComponent<DOAgarApp>()
 			.Set("_config", config).Set("_localData", data).Set("_admob", admob).Set("_google", google)
 			.Set("_version", version).Set("_NETobject", net).Set("_startServer", Settings.Mode == "main-server");
+		Tools.Place();
 	}
 }

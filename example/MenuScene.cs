@@ -69,6 +69,7 @@ public static class MenuScene
 		GameObject facebook = At(Inspector.Ui("Facebook", menu), 300, -60);
 		DOAgarFacebook link = facebook.AddComponent<DOAgarFacebook>().Set("_url", "https://www.facebook.com/example.circles");
 		facebook.AddComponent<Button>().onClick.AddPersistentCall(link, "OpenFacebook");
+		Tools.Place();
 	}
 
 	// The skins' sprite factory: DOAgarSkins over DOSkinsManager and a DOSpriteManager per skin type

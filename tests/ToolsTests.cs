@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Job 22, the tools that ship in the code (RoomConnectionsTest aside), placed by the example's `--tools` setting,
+// stepped in-process.
+public class ToolsTests : IDisposable
+{
+	readonly string _cwd = Directory.GetCurrentDirectory();
+	readonly string _dir = Directory.CreateTempSubdirectory().FullName;
+	StringWriter _out;
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		Directory.SetCurrentDirectory(_cwd);
+		Directory.Delete(_dir, true);
+	}
+
+	void Start(string mode, string tools, float seconds = 0.3f)
+	{
+		Engine.Reset();
+		Program.Setup(new[] { mode, "--data", _dir, "--prefs", Path.Combine(_dir, "prefs.txt"), "--main-port", "1", "--tools", tools });
+		Engine.Output = _out = new StringWriter();
+		Assert.True(Engine.Start());
+		Engine.StepSeconds(seconds);
+	}
+
+	static void Do(params string[] commands)
+	{
+		foreach (string line in commands) Engine.Command(line);
+		Engine.Step(2);
+	}
+
+	static bool Shown(string path) { return Engine.Find(path).activeInHierarchy; }
+	static string MessageText { get { return Engine.Find("ServerMessage/Window/Text").GetComponent<Text>().text; } }
+
+	[Fact]
+	public void TheMenuTestsFilesAreTheConfigAndRoomsAMainServerLoads()
+	{
+		Start("client", "menutest", 0.06f);
+		Start("main-server", "");
+		// DOAgarMenuTest writes port 0 and no connections, as the game's tool does.
+		Assert.Contains("server listening on 127.0.0.1:0 (0 connections)", _out.ToString());
+		var rooms = (DOAgarGameServerParametersList)Fields.Get(DOAgarMainServer.i, "_servers");
+		DOAgarGameServerParameters room = Assert.Single(rooms.list);
+		Assert.Equal(("gameserver1", "localhost", 54321, DOAgarGameServerParameters.Type.FFA), (room.name, room.ip, room.port, room.type));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheTestScriptsTestReachesTheMessageWindowASpriteSliderAndASquareBuilder()
+	{
+		Start("client", "testscript");
+		Assert.True(Shown("ServerMessage/Window"));
+		Assert.Equal("Test message", MessageText);
+		Assert.Equal("flag_1", Engine.Find("Tools/TestSlider/Items/Item_3").GetComponent<Image>().sprite.name);
+		Assert.NotNull(Engine.Find("Tools/TestBuilder/Item_3"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void SendObjectNameShowsItsNameAndFunctionByKeyClosesTheWindowOnItsKey()
+	{
+		Start("client", "sendname,key");
+		Do("send Tools/SendName OnSend");
+		Assert.True(Shown("ServerMessage/Window"));
+		Assert.Equal("SendName", MessageText);
+		Do("key C");
+		Assert.False(Shown("ServerMessage/Window"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AMousePressAndReleaseReachTheFiltersTargetsThroughTheManipulatorAdapter()
+	{
+		Start("client", "manipulator");
+		Do("mouse 400 240 down");
+		Assert.False(Shown("Menu/Grid/On"));
+		Assert.True(Shown("Menu/Mass/On"));
+		Do("mouse 400 240 up");
+		Assert.False(Shown("Menu/Grid/On"));
+		Assert.False(Shown("Menu/Mass/On"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void EscapeLoadsTheBackToolsScene()
+	{
+		Start("client", "back", 0);
+		Do("key Escape");
+		Assert.Equal("menu", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
