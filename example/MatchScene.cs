@@ -52,6 +52,7 @@ public static class MatchScene
 
 		// Avatars for the circles' faces.
 		MenuScene.BuildSkins(null);
+		Tools.Place();
 	}
 
 	static DOAgarBonuses.BonusAndProb Prob(Bonus bonus, float prob)

@@ -22,12 +22,9 @@ public static class Tools
 		_root = null;
 		string scene = Application.loadedLevelName;
 		if (On("fps")) Add("FPS").AddComponent<DOTestFPS>();
-		if (scene == "app")
-		{
-			// Both boxes ticked: its first Update writes config.txt and gameservers.txt in the working directory.
-			if (On("menutest")) Add("MenuTest").AddComponent<DOAgarMenuTest>().Set("saveparameters", true).Set("savecnfg", true);
-			if (On("back")) Add("Back").AddComponent<LoadSceneByBack>().Set("sceneName", "menu");
-		}
+		// Both boxes ticked: its first Update writes config.txt and gameservers.txt in the working directory.
+		if (scene == "app" && On("menutest")) Add("MenuTest").AddComponent<DOAgarMenuTest>().Set("saveparameters", true).Set("savecnfg", true);
+		if (scene == "ffa" && On("back")) Add("Back").AddComponent<LoadSceneByBack>().Set("sceneName", "menu");
 		if (scene != "menu") return;
 		GameObject message = Engine.Find("ServerMessage");
 		if (On("testscript"))

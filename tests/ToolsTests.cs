@@ -88,9 +88,11 @@ public class ToolsTests : IDisposable
 	}
 
 	[Fact]
-	public void EscapeLoadsTheBackToolsScene()
+	public void EscapeInTheMatchLoadsTheBackToolsSceneAtOnce()
 	{
-		Start("client", "back", 0);
+		Start("client", "back");
+		Do("click Menu/Single");
+		Assert.Equal("ffa", Application.loadedLevelName);
 		Do("key Escape");
 		Assert.Equal("menu", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
