@@ -57,6 +57,7 @@ public static class AppScene
 			.Set("_config", config).Set("_localData", data).Set("_admob", admob).Set("_google", google)
 			.Set("_version", version).Set("_NETobject", net).Set("_startServer", Settings.Mode == "main-server")
 			.Set("_startRoom", Settings.Mode == "room").Set("_serverParameters", Room());
+		Tools.Place();
 	}
 
 	// The room a `room` start serves: `--type FFA|TEAM`, and `--port`, `--max`, `--name` defaulting to the
