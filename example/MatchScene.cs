@@ -20,8 +20,8 @@ public static class MatchScene
 		GameObject root = Inspector.Node("FFA");
 		NetworkView view = root.AddComponent<NetworkView>();
 		DOAgarFFAClient client = root.AddComponent<DOAgarFFAClient>();
-		// The room's parameters come with DOAgarApp's start (the `room` mode's settings).
-		DOAgarFFAServer server = root.AddComponent<DOAgarFFAServer>();
+		// The room's parameters come with DOAgarApp's start (the `room` mode's settings); the inspector's are blank.
+		DOAgarFFAServer server = root.AddComponent<DOAgarFFAServer>().Set("_parameters", new DOAgarGameServerParameters());
 		GameObject players = Inspector.Node("Players");
 		GameObject sync = Inspector.Node("PlayersSync");
 		DOAgarPlayersSync playersSync = sync.AddComponent<DOAgarPlayersSync>().Set("_net", sync.AddComponent<NetworkView>());
