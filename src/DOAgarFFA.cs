@@ -212,7 +212,7 @@ public class DOAgarFFA : MonoBehaviour {
     }
 
     private IEnumerator IEDisconnecting() {
-        while (!_isStartTimeOut || i.playerController == null || !i.playerController.isSync) {
+        while (!_isStartTimeOut || i.playerController == null) {
             yield return null;
         }
 

@@ -35,6 +35,18 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void TwentySecondsWithoutTheConfirmationLeaveTheMatch()
+	{
+		using var m = new Match();
+		Engine.Step();
+		Match.Player.CancelInvoke("_OnSuccessConnectionRPC");
+		Engine.StepSeconds(19.5f);
+		Assert.True(Match.Ui("Sync").activeInHierarchy);
+		Engine.StepSeconds(2);
+		Assert.Equal("menu", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void TheJoystickMovesTheCircleTheCameraFollowsAndZoomChangesWithinLimits()
 	{
 		using var m = new Match();
