@@ -1,5 +1,5 @@
 // The developer tools that ship in the game's code, placed under a root `Tools` in the scene being built by the
-// `--tools a,b,...` setting (menutest, fps, testscript, back, sendname, key, manipulator): each scene builder
+// `--tools a,b,...` setting (menutest, roomtest, fps, testscript, back, sendname, key, manipulator): each scene builder
 // ends with Tools.Place().
 using System.Linq;
 using StandIn;
@@ -24,6 +24,11 @@ public static class Tools
 		if (On("fps")) Add("FPS").AddComponent<DOTestFPS>();
 		// Both boxes ticked: its first Update writes config.txt and gameservers.txt in the working directory.
 		if (scene == "app" && On("menutest")) Add("MenuTest").AddComponent<DOAgarMenuTest>().Set("saveparameters", true).Set("savecnfg", true);
+		// On the kept app object, which stays active in every scene: it joins the room that the main server
+		// gives and leaves it again on every menu load, counting both.
+		if (scene == "app" && On("roomtest"))
+			Engine.Find("App").AddComponent<RoomConnectionsTest>().testServer =
+				new DOAgarGameServerParameters("Test", "127.0.0.1", Settings.GetInt("main-port", 25000), DOAgarGameServerParameters.Type.FFA);
 		if (scene == "ffa" && On("back")) Add("Back").AddComponent<LoadSceneByBack>().Set("sceneName", "menu");
 		if (scene != "menu") return;
 		GameObject message = Engine.Find("ServerMessage");

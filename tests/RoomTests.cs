@@ -239,4 +239,16 @@ public class RoomTests : IDisposable
 		StepUntil(() => _log.ToString().Substring(from).Contains("_RecieveRoom"), "second Play");
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void RoomConnectionsTestJoinsAndLeavesARoomCountingBoth()
+	{
+		Servers("FFA", 8);
+		Engine.Reset();
+		Program.Setup(new[] { "client", "--data", _dir, "--prefs", Path.Combine(_dir, "tester.txt"), "--main-port", _mainPort.ToString(), "--tools", "roomtest" });
+		Engine.Output = _log;
+		Engine.Start();
+		RoomConnectionsTest test = Engine.Find("App").GetComponent<RoomConnectionsTest>();
+		StepUntil(() => test.connections == 1 && test.disconnections == 1, "a join and a leave", 15);
+	}
 }
