@@ -8,19 +8,9 @@ using Xunit;
 
 // Jobs 4, 5 and 9 across processes: the example's main server as its own process, and this process as the
 // client (the example's `client` start stepped here): Play connects, sends the version, takes the answer.
-public class MainServerTests : IDisposable
+public class MainServerTests : ExampleRun
 {
-	readonly string _dir = Directory.CreateTempSubdirectory().FullName;
-	readonly string _cwd = Directory.GetCurrentDirectory();
-	readonly StringWriter _log = new StringWriter();
 	readonly int _port = ExampleProcess.FreePort();
-
-	public void Dispose()
-	{
-		Engine.Reset();
-		Directory.SetCurrentDirectory(_cwd);
-		Directory.Delete(_dir, true);
-	}
 
 	void WriteRooms(params (int port, int max, int cur)[] rooms)
 	{
@@ -37,11 +27,7 @@ public class MainServerTests : IDisposable
 		Gartera.Yxml.SaveXml(Path.Combine(_dir, "config.txt"), config);
 		var server = new ExampleProcess("main-server", _dir, serverSettings);
 		server.WaitFor("server listening");
-		Engine.Reset();
-		Program.Setup(new[] { "client", "--data", _dir, "--prefs", Path.Combine(_dir, "client-prefs.txt"), "--main-port", _port.ToString() });
-		Engine.Output = _log;
-		Engine.Start();
-		Engine.StepSeconds(0.3f);
+		Start(0.3f, "client", "--main-port", _port.ToString());
 		return server;
 	}
 

@@ -6,20 +6,12 @@ using UnityEngine;
 
 // The single game as the player starts it: the client program, the menu, its single game button, stepped
 // in-process.
-class Match : IDisposable
+class Match : ExampleRun
 {
-	readonly string _cwd = Directory.GetCurrentDirectory();
-	readonly string _dir = Directory.CreateTempSubdirectory().FullName;
-	public readonly StringWriter Log = new StringWriter();
-
 	// With the avatar flag_2; food and saws as given (none by default), no bonuses, a black hole only if asked.
 	public Match(int food = 0, int saws = 0, bool blackHole = false)
 	{
-		Engine.Reset();
-		Program.Setup(new[] { "client", "--data", _dir, "--prefs", Path.Combine(_dir, "prefs.txt") });
-		Engine.Output = Log;
-		Engine.Start();
-		Engine.StepSeconds(0.2f);
+		Start(0.2f, "client");
 		Engine.Command("click Menu/Skins/Flags/Items/Item_2");
 		Engine.Step(2);
 		Engine.Command("click Menu/Single");
@@ -30,13 +22,6 @@ class Match : IDisposable
 		Fields.Set(Field.ballsGenerator, "_maxBallsCount", food);
 		if (!blackHole) Field.bhManager.CancelInvoke("_BlackHoleAppear");
 		Field.bonusGenerator.CancelInvoke("Generate");
-	}
-
-	public void Dispose()
-	{
-		Engine.Reset();
-		Directory.SetCurrentDirectory(_cwd);
-		Directory.Delete(_dir, true);
 	}
 
 	public static DOAgarGameField Field { get { return DOAgarGameField.i; } }
@@ -72,7 +57,7 @@ class Match : IDisposable
 		Engine.Step(2);
 	}
 
-	public int Count(string line) { return Log.ToString().Split('\n').Count(l => l.StartsWith(line)); }
+	public int Count(string line) { return _log.ToString().Split('\n').Count(l => l.StartsWith(line)); }
 
 	public static int Roots(string name) { return Engine.Dump().Split('\n').Count(l => l.StartsWith(name + " ")); }
 

@@ -6,34 +6,10 @@ using UnityEngine.UI;
 using Xunit;
 
 // The app and menu jobs (1, 2, 3, 7, 8) through the example's `client` start, stepped in-process.
-public class MenuTests : IDisposable
+public class MenuTests : ExampleRun
 {
-	readonly string _cwd = Directory.GetCurrentDirectory();
-	readonly string _dir = Directory.CreateTempSubdirectory().FullName;
-	StringWriter _out;
-
-	public void Dispose()
-	{
-		Engine.Reset();
-		Directory.SetCurrentDirectory(_cwd);
-		Directory.Delete(_dir, true);
-	}
-
 	// A start of the client on this test's files (the main server port is one nothing listens on).
-	void Start(float seconds = 0.3f)
-	{
-		Engine.Reset();
-		Program.Setup(new[] { "client", "--data", _dir, "--prefs", Path.Combine(_dir, "prefs.txt"), "--main-port", "1" });
-		Engine.Output = _out = new StringWriter();
-		Assert.True(Engine.Start());
-		Engine.StepSeconds(seconds);
-	}
-
-	static void Do(params string[] commands)
-	{
-		foreach (string line in commands) Engine.Command(line);
-		Engine.Step(2);
-	}
+	void Start(float seconds = 0.3f) { Start(seconds, "client", "--main-port", "1"); }
 
 	static GameObject Find(string path) { return Engine.Find(path); }
 	static string TextAt(string path) { return Find(path).GetComponent<Text>().text; }
@@ -44,7 +20,7 @@ public class MenuTests : IDisposable
 		Start(0.06f);
 		Assert.Equal("app", Application.loadedLevelName);
 		Assert.Contains("IsFirstRun", File.ReadAllText(Path.Combine(_dir, "prefs.txt")));
-		Assert.Contains("PlayGamesPlatform: activated", _out.ToString());
+		Assert.Contains("PlayGamesPlatform: activated", _log.ToString());
 		Engine.StepSeconds(0.1f);
 		Assert.Equal("menu", Application.loadedLevelName);
 		Assert.Equal("Left", TextAt("Menu/Controls/Header/Closed/Text"));
@@ -111,7 +87,7 @@ public class MenuTests : IDisposable
 	{
 		Start();
 		Do("click Menu/Leaderboard", "click Menu/MoreGames", "click Menu/Facebook");
-		string printed = _out.ToString();
+		string printed = _log.ToString();
 		Assert.Contains("leaderboard BestScore shown", printed);
 		Assert.Contains("Chartboost: more apps shown", printed);
 		Assert.Contains("OpenURL: https://www.facebook.com/", printed);

@@ -13,20 +13,15 @@ using Xunit;
 
 // Jobs 6, 10, 11-21 over the network: the example's main server and a room server as processes, a client
 // process (Bob), and this process as the client Alice (the menu's Play, stepped here).
-public class RoomTests : IDisposable
+public class RoomTests : ExampleRun
 {
-	readonly string _dir = Directory.CreateTempSubdirectory().FullName;
-	readonly string _cwd = Directory.GetCurrentDirectory();
-	readonly StringWriter _log = new StringWriter();
 	readonly int _mainPort = ExampleProcess.FreePort(), _roomPort = ExampleProcess.FreePort();
 	readonly List<ExampleProcess> _processes = new List<ExampleProcess>();
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		Engine.Reset();
 		foreach (ExampleProcess p in _processes) p.Dispose();
-		Directory.SetCurrentDirectory(_cwd);
-		Directory.Delete(_dir, true);
+		base.Dispose();
 	}
 
 	ExampleProcess Run(string mode, params string[] settings)
@@ -67,11 +62,7 @@ public class RoomTests : IDisposable
 	// Alice, this process: the client start, its menu, Play.
 	void Alice(params string[] settings)
 	{
-		Engine.Reset();
-		Program.Setup(settings.Concat(new[] { "client", "--data", _dir, "--prefs", Path.Combine(_dir, "alice.txt"), "--main-port", _mainPort.ToString() }).ToArray());
-		Engine.Output = _log;
-		Engine.Start();
-		Engine.StepSeconds(0.3f);
+		Start(0.3f, settings.Concat(new[] { "client", "--main-port", _mainPort.ToString() }).ToArray());
 		Engine.Command("type Menu/Name Alice");
 		Engine.Command("click Menu/Play");
 	}
@@ -244,10 +235,7 @@ public class RoomTests : IDisposable
 	public void RoomConnectionsTestJoinsAndLeavesARoomCountingBoth()
 	{
 		Servers("FFA", 8);
-		Engine.Reset();
-		Program.Setup(new[] { "client", "--data", _dir, "--prefs", Path.Combine(_dir, "tester.txt"), "--main-port", _mainPort.ToString(), "--tools", "roomtest" });
-		Engine.Output = _log;
-		Engine.Start();
+		Start(0, "client", "--main-port", _mainPort.ToString(), "--tools", "roomtest");
 		RoomConnectionsTest test = Engine.Find("App").GetComponent<RoomConnectionsTest>();
 		StepUntil(() => test.connections == 1 && test.disconnections == 1, "a join and a leave", 15);
 	}

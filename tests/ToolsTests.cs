@@ -7,33 +7,9 @@ using Xunit;
 
 // Job 22, the tools that ship in the code (RoomConnectionsTest aside), placed by the example's `--tools` setting,
 // stepped in-process.
-public class ToolsTests : IDisposable
+public class ToolsTests : ExampleRun
 {
-	readonly string _cwd = Directory.GetCurrentDirectory();
-	readonly string _dir = Directory.CreateTempSubdirectory().FullName;
-	StringWriter _out;
-
-	public void Dispose()
-	{
-		Engine.Reset();
-		Directory.SetCurrentDirectory(_cwd);
-		Directory.Delete(_dir, true);
-	}
-
-	void Start(string mode, string tools, float seconds = 0.3f)
-	{
-		Engine.Reset();
-		Program.Setup(new[] { mode, "--data", _dir, "--prefs", Path.Combine(_dir, "prefs.txt"), "--main-port", "1", "--tools", tools });
-		Engine.Output = _out = new StringWriter();
-		Assert.True(Engine.Start());
-		Engine.StepSeconds(seconds);
-	}
-
-	static void Do(params string[] commands)
-	{
-		foreach (string line in commands) Engine.Command(line);
-		Engine.Step(2);
-	}
+	void Start(string mode, string tools, float seconds = 0.3f) { Start(seconds, mode, "--main-port", "1", "--tools", tools); }
 
 	static bool Shown(string path) { return Engine.Find(path).activeInHierarchy; }
 	static string MessageText { get { return Engine.Find("ServerMessage/Window/Text").GetComponent<Text>().text; } }
@@ -44,7 +20,7 @@ public class ToolsTests : IDisposable
 		Start("client", "menutest", 0.06f);
 		Start("main-server", "");
 		// DOAgarMenuTest writes port 0 and no connections, as the game's tool does.
-		Assert.Contains("server listening on 127.0.0.1:0 (0 connections)", _out.ToString());
+		Assert.Contains("server listening on 127.0.0.1:0 (0 connections)", _log.ToString());
 		var rooms = (DOAgarGameServerParametersList)Fields.Get(DOAgarMainServer.i, "_servers");
 		DOAgarGameServerParameters room = Assert.Single(rooms.list);
 		Assert.Equal(("gameserver1", "localhost", 54321, DOAgarGameServerParameters.Type.FFA), (room.name, room.ip, room.port, room.type));
