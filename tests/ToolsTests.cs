@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
