@@ -425,18 +425,21 @@ public class MatchTests
 	}
 
 	[Theory]
-	[InlineData(true)]
-	[InlineData(false)]
-	public void EscapeOrLosingTheLastCircleShowsGameOverReportsTheScoreAndLoadsTheMenu(bool escape)
+	[InlineData("key Escape")]
+	[InlineData("send FFA OnApplicationPause true")]
+	[InlineData(null)]
+	public void EscapePausingOrLosingTheLastCircleShowsGameOverReportsTheScoreAndLoadsTheMenu(string command)
 	{
 		using var m = new Match();
 		DOAgarPlayerCircle circle = m.Joined();
 		circle.weight = 180;
 		Engine.StepSeconds(0.3f);
-		if (escape) Match.Do("key Escape");
+		if (command != null) Match.Do(command);
 		else circle.CallDestroy();
 		Engine.Step();
-		Assert.True(Engine.Find("GameOver").activeSelf);
+		// Paused, the app leaves in that frame; otherwise game over shows for a second first.
+		GameObject gameOver = Engine.Find("GameOver");
+		Assert.True(command != null && command.Contains("Pause") ? gameOver == null : gameOver.activeSelf);
 		Engine.StepSeconds(1.1f);
 		Assert.Equal(1, m.Count("CheckAndShowInterstitial cur: 0 TYPE: ADMOB"));
 		Assert.Equal(1, m.Count("Social: score 180 reported to leaderboard BestScore"));

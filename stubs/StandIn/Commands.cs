@@ -15,6 +15,18 @@ namespace StandIn
 		internal static readonly Dictionary<string, Action<string[]>> extra = new Dictionary<string, Action<string[]>>();
 		static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
+		// A typed argument as the receiving method's parameter takes it (bool, a number, an enum), as wiring would.
+		static object Typed(GameObject go, string method, string text)
+		{
+			foreach (Component c in go.components)
+			{
+				Type t = c is MonoBehaviour ? Messages.Find(c.GetType(), method, 1)?.GetParameters()[0].ParameterType : null;
+				if (t == null || t == typeof(string) || t == typeof(object)) continue;
+				return t.IsEnum ? Enum.Parse(t, text, true) : Convert.ChangeType(text, t, Inv);
+			}
+			return text;
+		}
+
 		internal static void Apply(string line)
 		{
 			string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -48,7 +60,7 @@ namespace StandIn
 				case "send":
 					GameObject go = Target(w, 3);
 					if (go == null) break;
-					if (w.Length > 3) go.SendMessage(w[2], string.Join(" ", w.Skip(3)));
+					if (w.Length > 3) go.SendMessage(w[2], Typed(go, w[2], string.Join(" ", w.Skip(3))));
 					else go.SendMessage(w[2]);
 					break;
 				case "wait": Loop.waitUntil = Loop.time + (w.Length > 1 ? Num(w[1]) : 0); break;
