@@ -17,13 +17,7 @@ namespace StandIn
 		internal static Object Instantiate(Object original, (Vector3 pos, Quaternion rot)? place, Action<GameObject> beforeWake)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-			if (source == null)
-			{
-				Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject root = CopyTree(source, null, map);
 			foreach (var pair in map)
@@ -62,16 +56,13 @@ namespace StandIn
 		// over the whole class hierarchy (private base fields too).
 		internal static FieldInfo[] SerializedFields(Type t)
 		{
-			lock (_fields)
-			{
-				if (_fields.TryGetValue(t, out FieldInfo[] fs)) return fs;
-				var list = new List<FieldInfo>();
-				for (Type k = t; k != null && k != typeof(object); k = k.BaseType)
-					foreach (FieldInfo f in k.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-						if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f))
-							list.Add(f);
-				return _fields[t] = list.ToArray();
-			}
+			if (_fields.TryGetValue(t, out FieldInfo[] fs)) return fs;
+			var list = new List<FieldInfo>();
+			for (Type k = t; k != null && k != typeof(object); k = k.BaseType)
+				foreach (FieldInfo f in k.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f))
+						list.Add(f);
+			return _fields[t] = list.ToArray();
 		}
 
 		static bool Serializable(FieldInfo f)
@@ -81,10 +72,15 @@ namespace StandIn
 			return Serializable(f.FieldType);
 		}
 
+		// Copied as they are: primitives, enums, strings, engine objects and engine structs.
+		static bool Kept(Type t)
+		{
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsValueType && t.Assembly == typeof(Object).Assembly;
+		}
+
 		static bool Serializable(Type t)
 		{
-			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
-			if (t.IsValueType && t.Assembly == typeof(Object).Assembly) return true;
+			if (Kept(t)) return true;
 			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
 			return t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t)
@@ -102,8 +98,7 @@ namespace StandIn
 		static object CopyValue(object value, Type type, Dictionary<Object, Object> map, int depth)
 		{
 			if (value is Object o) return map.TryGetValue(o, out Object copy) ? copy : o;
-			if (type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)) return value;
-			if (type.IsValueType && type.Assembly == typeof(Object).Assembly) return value;
+			if (Kept(type)) return value;
 			if (type == typeof(object)) return value is ValueType || value is string ? value : null;
 			if (depth > 7) return null;
 			if (type.IsArray)

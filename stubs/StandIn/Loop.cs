@@ -106,6 +106,9 @@ namespace StandIn
 		}
 
 		#region Invoke
+		// Inside FixedUpdate, timers count from the fixed time.
+		static double Now { get { return inFixed ? fixedTime : time; } }
+
 		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
 		{
 			_timers.Add(new Timer { owner = owner, method = method, due = Now + delay, repeat = repeat });
@@ -134,8 +137,6 @@ namespace StandIn
 		#endregion
 
 		#region Coroutines
-		static double Now { get { return inFixed ? fixedTime : time; } }
-
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;

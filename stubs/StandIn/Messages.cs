@@ -33,14 +33,11 @@ namespace StandIn
 		// The methods of that name declared by the most derived class that declares any (cached).
 		internal static MethodInfo[] Find(Type t, string name)
 		{
-			lock (_found)
-			{
-				if (_found.TryGetValue((t, name), out MethodInfo[] ms)) return ms;
-				ms = Array.Empty<MethodInfo>();
-				for (Type k = t; k != null && ms.Length == 0; k = k.BaseType)
-					ms = k.GetMethods(Declared).Where(m => m.Name == name && !m.IsGenericMethodDefinition).ToArray();
-				return _found[(t, name)] = ms;
-			}
+			if (_found.TryGetValue((t, name), out MethodInfo[] ms)) return ms;
+			ms = Array.Empty<MethodInfo>();
+			for (Type k = t; k != null && ms.Length == 0; k = k.BaseType)
+				ms = k.GetMethods(Declared).Where(m => m.Name == name && !m.IsGenericMethodDefinition).ToArray();
+			return _found[(t, name)] = ms;
 		}
 
 		internal static MethodInfo Find(Type t, string name, int parameters)
@@ -53,7 +50,6 @@ namespace StandIn
 		{
 			if (m == null) return null;
 			try { return m.Invoke(target, args); }
-			catch (TargetInvocationException e) { Engine.Report(e.InnerException ?? e); }
 			catch (Exception e) { Engine.Report(e); }
 			return null;
 		}

@@ -15,8 +15,6 @@ namespace UnityEngine
 		// Marked by DontDestroyOnLoad: survives scene loads.
 		internal bool kept;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			_name = name;

@@ -132,10 +132,6 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		internal float x, y;
-
-		internal Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-
 		public float width { get; set; }
 		public float height { get; set; }
 	}

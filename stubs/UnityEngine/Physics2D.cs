@@ -3,7 +3,7 @@ using StandIn;
 
 namespace UnityEngine
 {
-	public enum RigidbodyInterpolation2D { None = 0, Interpolate = 1, Extrapolate = 2 }
+	public enum RigidbodyInterpolation2D { None = 0, Interpolate = 1 }
 
 	public sealed class Rigidbody2D : Component
 	{

@@ -124,7 +124,7 @@ namespace UnityEngine
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
 
-		public Rect rect { get { return new Rect(-_sizeDelta.x / 2, -_sizeDelta.y / 2, _sizeDelta.x, _sizeDelta.y); } }
+		public Rect rect { get { return new Rect { width = _sizeDelta.x, height = _sizeDelta.y }; } }
 
 		public void SetSizeWithCurrentAnchors(Axis axis, float size)
 		{

@@ -40,9 +40,7 @@ namespace UnityEngine.Events
 				if (p.target == null) continue;
 				if (p.target is GameObject go)
 				{
-					MethodInfo own = typeof(GameObject).GetMethod(p.method, p.argument == null ? Type.EmptyTypes : new[] { p.argument.GetType() });
-					if (own != null) own.Invoke(go, p.argument == null ? null : new[] { p.argument });
-					else if (p.argument == null) go.SendMessage(p.method);
+					if (p.argument == null) go.SendMessage(p.method);
 					else go.SendMessage(p.method, p.argument);
 					continue;
 				}

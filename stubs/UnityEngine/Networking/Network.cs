@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's legacy networking API: its types and connection state (the work is done by Transport).
 using System;
-using System.Collections.Generic;
 using StandIn;
 
 namespace UnityEngine
@@ -9,8 +8,8 @@ namespace UnityEngine
 
 	public enum NetworkConnectionError
 	{
-		NoError = 0, ConnectionFailed = 15, AlreadyConnectedToServer = 16, TooManyConnectedPlayers = 18,
-		CreateSocketOrThreadFailure = -2, IncorrectParameters = -3, AlreadyConnectedToAnotherServer = -1,
+		NoError = 0, ConnectionFailed = 15, TooManyConnectedPlayers = 18, CreateSocketOrThreadFailure = -2,
+		AlreadyConnectedToAnotherServer = -1,
 	}
 
 	public enum NetworkDisconnection { LostConnection = 20, Disconnected = 19 }
@@ -68,21 +67,13 @@ namespace UnityEngine
 		public double timestamp { get { return _timestamp; } }
 	}
 
-	// Values written or read by OnSerializeNetworkView, in order.
+	// OnSerializeNetworkView's stream: never made here, as state synchronization observes Transforms only.
 	public sealed class BitStream
 	{
-		internal readonly Queue<int> values = new Queue<int>();
-		readonly bool _writing;
+		BitStream() { }
 
-		internal BitStream(bool writing) { _writing = writing; }
-
-		public bool isWriting { get { return _writing; } }
-
-		public void Serialize(ref int value)
-		{
-			if (_writing) values.Enqueue(value);
-			else if (values.Count > 0) value = values.Dequeue();
-		}
+		public bool isWriting { get { return false; } }
+		public void Serialize(ref int value) { }
 	}
 
 	public static class Network
@@ -90,7 +81,6 @@ namespace UnityEngine
 		// Connection state; only the transport changes it. Not connected: every view is ours, player 0.
 		internal static bool _isServer, _isClient;
 		internal static NetworkPlayer _player;
-		internal static readonly List<NetworkPlayer> _connections = new List<NetworkPlayer>();
 		static int _lastViewID;
 
 		internal static bool connected { get { return _isServer || _isClient; } }
@@ -106,7 +96,7 @@ namespace UnityEngine
 		public static bool isServer { get { return _isServer; } }
 		public static bool isClient { get { return _isClient; } }
 		public static NetworkPlayer player { get { return _player; } }
-		public static NetworkPlayer[] connections { get { return _connections.ToArray(); } }
+		public static NetworkPlayer[] connections { get { return Transport.Connections(); } }
 
 		// Seconds on a clock shared by every process of this machine.
 		public static double time { get { return (DateTime.UtcNow - DateTime.UnixEpoch).TotalSeconds; } }
@@ -120,7 +110,7 @@ namespace UnityEngine
 			return Cloner.Instantiate(prefab, (position, rotation), go =>
 			{
 				foreach (NetworkView v in NetworkView.InTree(go)) v.viewID = AllocateViewID();
-				if (connected) Transport.Instantiated(prefab.name, go, position, rotation, group);
+				if (connected) Transport.Instantiated(prefab.name, go, position, rotation);
 			});
 		}
 

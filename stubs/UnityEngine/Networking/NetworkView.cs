@@ -3,17 +3,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum NetworkStateSynchronization { Off = 0, ReliableDeltaCompressed = 1, Unreliable = 2 }
-
 	public sealed class NetworkView : Behaviour
 	{
 		internal static readonly Dictionary<NetworkViewID, NetworkView> registry = new Dictionary<NetworkViewID, NetworkView>();
 		NetworkViewID _viewID;
 
-		// Inspector settings: the owner sends the observed component's state to the other peers (here a
-		// Transform's position, rotation and scale; nothing else is observed).
+		// Inspector setting: the owner sends the observed component's state to the other peers (here a
+		// Transform's position, rotation and scale, when changed; nothing else is observed).
 		public Component observed;
-		public NetworkStateSynchronization stateSynchronization = NetworkStateSynchronization.ReliableDeltaCompressed;
 
 		internal NetworkView() { }
 

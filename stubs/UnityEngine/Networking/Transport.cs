@@ -96,7 +96,6 @@ namespace UnityEngine
 			_sentStates.Clear();
 			Network._isServer = Network._isClient = false;
 			Network._player = new NetworkPlayer(0);
-			Network._connections.Clear();
 		}
 
 		#region Sockets (their own threads)
@@ -215,12 +214,17 @@ namespace UnityEngine
 			Drop(peer);
 		}
 
+		// The server's clients; a client's server (player 0).
+		internal static NetworkPlayer[] Connections()
+		{
+			return Network._isClient ? new[] { new NetworkPlayer(0) } : _clients.Select(p => new NetworkPlayer(p.player)).ToArray();
+		}
+
 		// A client is gone (closed here or there): the server forgets it.
 		static void Drop(Peer peer)
 		{
 			peer.Close();
 			_clients.Remove(peer);
-			Network._connections.Remove(new NetworkPlayer(peer.player));
 			Engine.Print("Network: player " + peer.player + " disconnected");
 			Engine.Broadcast("OnPlayerDisconnected", new NetworkPlayer(peer.player));
 		}
@@ -258,13 +262,12 @@ namespace UnityEngine
 				if (_clients.Count >= _max)
 				{
 					Engine.Print("Network: refused a connection, " + _max + " players connected");
-				peer.Send(Wire.Encode(new Msg { kind = Kind.Full }));
+					peer.Send(Wire.Encode(new Msg { kind = Kind.Full }));
 					peer.Close();
 					return;
 				}
 				peer.player = ++_lastPlayer;
 				_clients.Add(peer);
-				Network._connections.Add(new NetworkPlayer(peer.player));
 				peer.Send(Wire.Encode(new Msg { kind = Kind.Welcome, player = peer.player }));
 				foreach (var b in _buffer) peer.Send(b.frame);
 				_sentStates.Clear();
@@ -303,7 +306,6 @@ namespace UnityEngine
 				case Kind.Welcome:
 					Network._isClient = true;
 					Network._player = new NetworkPlayer(m.player);
-					Network._connections.Add(new NetworkPlayer(0));
 					Engine.Print("Network: connected as player " + m.player);
 					Engine.Broadcast("OnConnectedToServer");
 					break;
@@ -374,10 +376,10 @@ namespace UnityEngine
 		}
 
 		// Network.Instantiate made go here (its views have IDs, it is not awake yet): every peer makes it too.
-		internal static void Instantiated(string prefab, GameObject go, Vector3 pos, Quaternion rot, int group)
+		internal static void Instantiated(string prefab, GameObject go, Vector3 pos, Quaternion rot)
 		{
 			NetworkViewID[] ids = NetworkView.InTree(go).Select(v => v.viewID).ToArray();
-			var m = new Msg { kind = Kind.Instantiate, name = prefab, player = Network.player.index, time = Network.time, pos = pos, rot = rot, group = group, ids = ids, view = ids.FirstOrDefault() };
+			var m = new Msg { kind = Kind.Instantiate, name = prefab, player = Network.player.index, pos = pos, rot = rot, ids = ids, view = ids.FirstOrDefault() };
 			byte[] frame = Wire.Encode(m);
 			if (Network._isServer) Instantiate(m, frame, null, false);
 			else _server.Send(frame);
@@ -397,14 +399,7 @@ namespace UnityEngine
 			NetworkView view = NetworkView.Find(id);
 			var ids = view != null ? NetworkView.InTree(view.gameObject).Select(v => v.viewID).ToList() : new List<NetworkViewID> { id };
 			if (view != null) Object.Destroy(view.gameObject);
-			if (!Network.connected) return;
-			byte[] frame = Wire.Encode(new Msg { kind = Kind.Destroy, view = id });
-			if (Network._isServer)
-			{
-				_buffer.RemoveAll(b => ids.Contains(b.msg.view));
-				SendAll(frame, from);
-			}
-			else if (from == null) _server.Send(frame);
+			if (Network.connected) Spread(Wire.Encode(new Msg { kind = Kind.Destroy, view = id }), from, b => ids.Contains(b.msg.view));
 		}
 
 		internal static void DestroyPlayerObjects(int player, Peer from)
@@ -412,10 +407,15 @@ namespace UnityEngine
 			if (!Network.connected) return;
 			foreach (NetworkView v in NetworkView.registry.Values.ToArray())
 				if (!v.viewID.scene && v.viewID.ownerIndex == player) Object.Destroy(v.gameObject);
-			byte[] frame = Wire.Encode(new Msg { kind = Kind.DestroyPlayer, player = player });
+			Spread(Wire.Encode(new Msg { kind = Kind.DestroyPlayer, player = player }), from, b => !b.msg.view.scene && b.msg.view.ownerIndex == player);
+		}
+
+		// A destroy done here: the server drops the buffered calls it ends and passes it on; a client's own goes to the server.
+		static void Spread(byte[] frame, Peer from, Predicate<(Msg msg, byte[] frame)> ended)
+		{
 			if (Network._isServer)
 			{
-				_buffer.RemoveAll(b => !b.msg.view.scene && b.msg.view.ownerIndex == player);
+				_buffer.RemoveAll(ended);
 				SendAll(frame, from);
 			}
 			else if (from == null) _server.Send(frame);
@@ -437,20 +437,18 @@ namespace UnityEngine
 
 		#region State synchronization
 		// 15 times a second, each active view of ours that observes a Transform sends its position, rotation and
-		// scale when they changed (ReliableDeltaCompressed; every time when Unreliable): the server to every client,
-		// a client through the server.
+		// scale when they changed: the server to every client, a client through the server.
 		static void SendStates()
 		{
 			if (!Network.connected || Network.time < _nextStates) return;
 			_nextStates = Network.time + 1.0 / 15;
 			foreach (NetworkView v in NetworkView.registry.Values.ToArray())
 			{
-				if (v == null || !(v.observed is Transform t) || v.stateSynchronization == NetworkStateSynchronization.Off || !v.isMine || !v.gameObject.activeInHierarchy) continue;
-				var state = new object[] { t.position, t.rotation, t.localScale };
-				string key = Convert.ToBase64String(Wire.Encode(new Msg { kind = Kind.Rpc, name = "", args = state }));
-				if (v.stateSynchronization == NetworkStateSynchronization.ReliableDeltaCompressed && _sentStates.TryGetValue(v.viewID, out string last) && last == key) continue;
+				if (v == null || !(v.observed is Transform t) || !v.isMine || !v.gameObject.activeInHierarchy) continue;
+				byte[] frame = Wire.Encode(new Msg { kind = Kind.State, view = v.viewID, name = "", args = new object[] { t.position, t.rotation, t.localScale } });
+				string key = Convert.ToBase64String(frame);
+				if (_sentStates.TryGetValue(v.viewID, out string last) && last == key) continue;
 				_sentStates[v.viewID] = key;
-				byte[] frame = Wire.Encode(new Msg { kind = Kind.State, view = v.viewID, name = "", player = Network.player.index, time = Network.time, args = state });
 				if (Network._isServer) SendAll(frame, null);
 				else _server.Send(frame);
 			}

@@ -15,11 +15,10 @@ namespace UnityEngine
 		internal string name;         // Rpc: the method; Instantiate: the prefab
 		internal int mode = -1;       // Rpc: an RPCMode, or -1 for one player (target)
 		internal int target;
-		internal double time;         // the sender's Network.time when sent
+		internal double time;         // Rpc: the sender's Network.time when sent
 		internal object[] args;       // Rpc; State: the observed state
 		internal Vector3 pos;
 		internal Quaternion rot;
-		internal int group;
 		internal NetworkViewID[] ids;
 	}
 
@@ -52,10 +51,8 @@ namespace UnityEngine
 				case Kind.Instantiate:
 					w.Write(m.name);
 					w.Write(m.player);
-					w.Write(m.time);
 					Raw(w, m.pos, typeof(Vector3));
 					Raw(w, m.rot, typeof(Quaternion));
-					w.Write(m.group);
 					Raw(w, m.ids, typeof(NetworkViewID[]));
 					break;
 			}
@@ -87,10 +84,8 @@ namespace UnityEngine
 				case Kind.Instantiate:
 					m.name = r.ReadString();
 					m.player = r.ReadInt32();
-					m.time = r.ReadDouble();
 					m.pos = (Vector3)Read(r, typeof(Vector3));
 					m.rot = (Quaternion)Read(r, typeof(Quaternion));
-					m.group = r.ReadInt32();
 					m.ids = (NetworkViewID[])Read(r, typeof(NetworkViewID[]));
 					m.view = m.ids.Length > 0 ? m.ids[0] : NetworkViewID.unassigned;
 					break;
