@@ -1,6 +1,4 @@
-// The `app` scene, built in code as Unity's scene file would hold it: the app coordinator with its
-// config, saved data, ads, Google Play and version check, the network object and the server message
-// window, all kept across scenes.
+// The `app` scene built in code: the app with its config, saved data, ads, Google Play and version check, the network object and the message window, all kept.
 using System.Collections.Generic;
 using StandIn;
 using UnityEngine;

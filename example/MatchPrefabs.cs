@@ -1,5 +1,4 @@
-// The prefabs of the `ffa` scene, built in code as their prefab files would hold them and registered by name
-// (the network stand-in instantiates them on other peers by that name).
+// The `ffa` scene's prefabs built in code, registered by the names by which the network stand-in instantiates them on peers.
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,9 +36,9 @@ public static class MatchPrefabs
 	}
 
 	// A child sensor: a trigger circle collider on the given layer.
-	static GameObject Sensor(GameObject parent, int layer, float radius = 0.5f, string name = "Trigger", bool active = true)
+	static GameObject Sensor(GameObject parent, int layer, float radius = 0.5f, bool active = true)
 	{
-		GameObject go = Inspector.Node(name, parent, active);
+		GameObject go = Inspector.Node("Trigger", parent, active);
 		go.layer = layer;
 		CircleCollider2D c = go.AddComponent<CircleCollider2D>();
 		c.isTrigger = true;
@@ -83,8 +82,9 @@ public static class MatchPrefabs
 		view.observed = go.transform;
 		Rigidbody2D rb = go.AddComponent<Rigidbody2D>();
 		go.AddComponent<CircleCollider2D>();
-		go.AddComponent<Gartera.YRigidbodyTranslate>().rb = rb;
-		go.GetComponent<Gartera.YRigidbodyTranslate>().time = 0.5f;
+		Gartera.YRigidbodyTranslate translate = go.AddComponent<Gartera.YRigidbodyTranslate>();
+		translate.rb = rb;
+		translate.time = 0.5f;
 		GameObject trigger = Sensor(go, Layers.PlayerBall);
 		DOAgarBallTrigger code = trigger.AddComponent<DOAgarBallTrigger>().Set("_ball", go).Set("_netView", view);
 		trigger.AddComponent<DOAgarPlayerBallTrigger>().Set("ballTrigger", code);
@@ -150,7 +150,7 @@ public static class MatchPrefabs
 		DOAgarBlackHole hole = go.AddComponent<DOAgarBlackHole>();
 		GameObject look = Face(go, "Look").gameObject;
 		hole.Set("_net", go.AddComponent<NetworkView>()).Set("_power", 0.03f).Set("_sizeAnim", look)
-			.Set("_trigger", Sensor(go, Layers.BlackHole, 0.15f, "Trigger", false).AddComponent<DOAgarBlackHoleTrigger>().Set("_bh", hole));
+			.Set("_trigger", Sensor(go, Layers.BlackHole, 0.15f, false).AddComponent<DOAgarBlackHoleTrigger>().Set("_bh", hole));
 	}
 
 	static void BuildServerController(GameObject go)

@@ -1,5 +1,4 @@
-// The `ffa` scene (the match: single game, room server and its clients), built in code as its scene file
-// would hold it; its prefabs are in MatchPrefabs.
+// The `ffa` scene built in code: the match of the single game, of a room server and of its clients (prefabs in MatchPrefabs).
 using StandIn;
 using UnityEngine;
 using Bonus = DOAgarBonuses.Bonus;

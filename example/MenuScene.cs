@@ -1,5 +1,4 @@
-// The `menu` scene, built in code as Unity's scene file would hold it: the main menu with its list boxes,
-// check boxes, name field and buttons, the avatar, the skin sliders and the skins' sprite factory.
+// The `menu` scene built in code: the main menu with its list boxes, check boxes, name field, buttons, avatar and skin sliders.
 using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
@@ -107,12 +106,18 @@ public static class MenuScene
 		GameObject go = At(Inspector.Ui(name, parent, 400, 80), 0, y);
 		DOUISpriteSlider slider = go.AddComponent<DOUISpriteSlider>();
 		GameObject items = Inspector.Ui("Items", go, 400, 80);
-		items.AddComponent<DOUISquareBuilder>().Set("_itemPrefab", Engine.FindPrefab(CellPrefab))
-			.Set("_itemSize", new Vector2(60, 60)).Set("_itemPadding", new Vector2(10, 10));
+		Cells(items);
 		items.AddComponent<DOUISpriteSliderConnection>();
 		slider.Set("_items", items);
 		go.GetComponent<Button>().onClick.AddPersistentCall(initializer, "OnElementClick", go.GetComponent<DOUISpriteSliderEvent>());
 		return slider;
+	}
+
+	// A square builder of skin cells.
+	public static DOUISquareBuilder Cells(GameObject go)
+	{
+		return go.AddComponent<DOUISquareBuilder>().Set("_itemPrefab", Engine.FindPrefab(CellPrefab))
+			.Set("_itemSize", new Vector2(60, 60)).Set("_itemPadding", new Vector2(10, 10));
 	}
 
 	// A drop-down list box: `Header` (Open/Closed states, a click opens or closes) over `List`, whose `Items`

@@ -1,6 +1,4 @@
-// The console start: what the Unity player does here. Sets the engine stand-in up, registers the
-// scenes and prefabs built in code, loads `app` and runs the frame loop on typed commands.
-//   dotnet run --project example -- [client|main-server|room] [--setting value ...]
+// The console start: the engine set up from the mode and `--name value` settings, the scenes registered, `app` run on typed commands.
 using System;
 using System.Collections.Generic;
 using System.IO;

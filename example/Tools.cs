@@ -1,6 +1,4 @@
-// The developer tools that ship in the game's code, placed under a root `Tools` in the scene being built by the
-// `--tools a,b,...` setting (menutest, roomtest, fps, testscript, back, sendname, key, manipulator): each scene builder
-// ends with Tools.Place().
+// The game's developer tools, placed by the `--tools a,b,...` setting under a root `Tools` of the scene being built.
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -17,6 +15,7 @@ public static class Tools
 		return width > 0 ? Inspector.Ui(name, _root, width, height) : Inspector.Node(name, _root);
 	}
 
+	// Each scene's build ends here: the tools asked for that belong to that scene.
 	public static void Place()
 	{
 		_root = null;
@@ -37,11 +36,11 @@ public static class Tools
 			// A sprite slider and a square builder of the menu's skin cells, then "Test" sent to them and to the message window.
 			GameObject slider = Add("TestSlider", 400, 80);
 			GameObject items = Inspector.Ui("Items", slider, 400, 80);
-			Cells(items.AddComponent<DOUISquareBuilder>());
+			MenuScene.Cells(items);
 			items.AddComponent<DOUISpriteSliderConnection>();
 			slider.AddComponent<DOUISpriteSlider>().Set("_items", items).Set("testSprite", Resources.Load<Sprite>("Skins/Flags/flag_1"));
 			GameObject builder = Add("TestBuilder", 400, 80);
-			Cells(builder.AddComponent<DOUISquareBuilder>()).Set("_initOnAwake", true);
+			MenuScene.Cells(builder).Set("_initOnAwake", true);
 			GameObject test = Add("TestScript");
 			foreach (var (target, param) in new[] { (message, "Test message"), (slider, "3"), (builder, "3") })
 				test.AddComponent<DOTestScript>().Set("_where", DOTestScript.Where.START).Set("_gobj", target).Set("_param", param);
@@ -70,10 +69,5 @@ public static class Tools
 			Add("Manipulator").AddComponent<Gartera.ManipulatorAdapter>()
 				.Set("OnPressObject", filter).Set("OnPress", "OnPress").Set("OnReleaseObject", filter).Set("OnRelease", "OnRelease");
 		}
-	}
-
-	static DOUISquareBuilder Cells(DOUISquareBuilder builder)
-	{
-		return builder.Set("_itemPrefab", Engine.FindPrefab("SkinCell")).Set("_itemSize", new Vector2(60, 60)).Set("_itemPadding", new Vector2(10, 10));
 	}
 }

@@ -71,7 +71,6 @@ public class MenuTests : ExampleRun
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// Passes once the ffa scene is registered by the example.
 	[Fact]
 	public void TheSingleGameButtonLoadsTheMatchInSingleMode()
 	{
