@@ -73,8 +73,8 @@ public static class MenuScene
 
 	// The skins' sprite factory: DOAgarSkins over DOSkinsManager and a DOSpriteManager per skin type
 	// (children Flags, Smiles reading Resources/Skins/Flags and Resources/Skins/Smiles). Any scene that
-	// shows avatars builds one; parent may be null (a root object). Returns the root, `SkinSprites`.
-	public static GameObject BuildSkins(GameObject parent)
+	// shows avatars builds one under `SkinSprites`; parent may be null (a root object).
+	public static void BuildSkins(GameObject parent)
 	{
 		GameObject root = Inspector.Node("SkinSprites", parent);
 		var sprites = new DOSpriteManager[SkinNames.Length];
@@ -84,7 +84,6 @@ public static class MenuScene
 			.Set("_spritesManagersConfig", Factory(new DOSkinsManager.DFactory(), SkinNames, sprites));
 		root.AddComponent<DOAgarSkins>()
 			.Set("_typeToStringConfig", Factory(new DOAgarSkins.DFactory(), SkinTypes, SkinNames)).Set("_manager", manager);
-		return root;
 	}
 
 	// The skin sliders under `Skins` (DOAgarSkinsInitializer, whose button updates the menu avatar), and Clear.

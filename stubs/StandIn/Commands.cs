@@ -118,7 +118,7 @@ namespace StandIn
 			return null;
 		}
 
-		// One line per active object: path, layer, position, scale, Text and Image state.
+		// One line per active object: path, layer, position, scale, Text, SpriteRenderer colour and Image state.
 		internal static string Dump(string path)
 		{
 			var sb = new StringBuilder();
