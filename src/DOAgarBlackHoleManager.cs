@@ -218,8 +218,10 @@ public class DOAgarBlackHoleManager : MonoBehaviour
 	
 	public void OnBlackHoleTarget( Collider2D target )
 	{
-		// Assumes every collider reaching the hole carries a DOAgarCircleTrigger.
-		_HandlePlayerCircle( target.gameObject.GetComponent<DOAgarCircleTrigger>().circle );
+		// Only colliders that carry a DOAgarCircleTrigger are player circles.
+		DOAgarCircleTrigger trigger = target.gameObject.GetComponent<DOAgarCircleTrigger>();
+		if( trigger == null ){ return; }
+		_HandlePlayerCircle( trigger.circle );
 	}
 
 	

@@ -131,9 +131,8 @@ public class DOAgarBomb : MonoBehaviour
 		Vector3 dir = circle.transform.position - transform.position;
 		dir.z = 0.0f;
 
-		// Precedence makes this dir.magnitude / 2 * radius, not distance over diameter; with power
-		// 4, radius 1 and distance 1: 3 × 0.5 + 1 = 2.5.
-		float damage = (_power - 1.0f) * (1.0f - dir.magnitude / 2.0f * _radius.radius) + 1.0f;
+		// The distance over the diameter; with power 4, radius 1 and distance 1: 3 × 0.5 + 1 = 2.5.
+		float damage = (_power - 1.0f) * (1.0f - dir.magnitude / ( 2.0f * _radius.radius )) + 1.0f;
 		// Damage never drops below _minDamage, even outside the computed falloff.
 		damage = Mathf.Max( damage, _minDamage );
 

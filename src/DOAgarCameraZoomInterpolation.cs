@@ -27,6 +27,12 @@ public class DOAgarCameraZoomInterpolation : MonoBehaviour {
 	private float _lastZoomTime;
 	private float _lastScaleTime;
 
+	// Until a target is set, the camera keeps its own size and scale.
+	private void Awake() {
+		_startZoom = _targetZoom = _camera.orthographicSize;
+		_startScale = _targetScale = _camera.gameObject.transform.localScale;
+	}
+
 	private void Update() {
 		float zoomTime  = Time.time - _lastZoomTime;
 		float scaleTime = Time.time - _lastScaleTime;

@@ -71,7 +71,7 @@ public class DOAgarFFA : MonoBehaviour {
     private GameObject _playerController;
 
     public DOAgarPlayerController playerController {
-        get { return _playerController.GetComponent<DOAgarPlayerController>();  } 
+        get { return _playerController == null ? null : _playerController.GetComponent<DOAgarPlayerController>();  } 
     }
     public GameObject playerObject {
         get { return _playerObject; }

@@ -123,16 +123,21 @@ public class DOAgarMainServer : MonoBehaviour {
     }
 
     private void _UpdateServerList() {
+        // Read into new lists first, so a file that fails to load keeps the rooms read before.
         try {
-            _sortedServers.Clear();
+            SortedDictionary<int, DOAgarGameServerParameters> _newSortedServers = new SortedDictionary<int, DOAgarGameServerParameters>(new doIntegerGreaterComp());
 
-            _servers = _LoadGameServers(_cnfg.serversFile);
+            DOAgarGameServerParametersList _newServers = _LoadGameServers(_cnfg.serversFile);
 
-            foreach (DOAgarGameServerParameters _sgsp in _servers.list) {
-                _sortedServers.Add(_sgsp.port, _sgsp);
+            foreach (DOAgarGameServerParameters _sgsp in _newServers.list) {
+                _newSortedServers.Add(_sgsp.port, _sgsp);
             }
+
+            _servers = _newServers;
+            _sortedServers = _newSortedServers;
         }
-        catch (System.Exception) {
+        catch (System.Exception e) {
+            Debug.Log("Servers file not read: " + e.Message);
         }
     }
 

@@ -347,7 +347,9 @@ public class DOAgarPlayerCircle : MonoBehaviour
   {
     if (_playerController.IsFull())
     {
-      DOAgarSaw saw = NetworkView.Find(sawid).GetComponent<DOAgarSaw>();
+      NetworkView view = NetworkView.Find(sawid);
+      if (view == null) return;
+      DOAgarSaw saw = view.GetComponent<DOAgarSaw>();
 
       float splittedWeight = _weight;
       _SetWeight(_weight*(1f - saw.yumCoef));
@@ -393,7 +395,7 @@ public class DOAgarPlayerCircle : MonoBehaviour
   {
     if (_weight < DOAgarGameConfig.i.ignoreWeightSpeed)
     {
-      _speed = DOAgarGameConfig.i.startSpeed;
+      _speed = DOAgarGameConfig.i.startSpeed + _addSpeed;
       return;
     }
 

@@ -127,7 +127,9 @@ public class DOAgarPlayerCircleInterpolation : DOInterpolation {
 		// so the circle does not glide in from the origin.
 		if (_curStateID <= _ignoreStartState) {
 			_isInterpolate = false;
-			_target.position = _serverPos = (Vector3)((DOCircleState)data).serverPos;
+			_serverPos = (Vector3)((DOCircleState)data).serverPos;
+			_serverPos.z = _target.position.z;
+			_target.position = _serverPos;
 			return;
 		}
 

@@ -495,8 +495,9 @@ public class DOAgarPlayerController : MonoBehaviour
 
         float angle = 360f / number;
         DOAgarPlayerCircle curcir = null;
+        int made = 0;
         // Only number - 1 new circles are spawned; the source circle stays as the last part and
-        // loses their weight at the end of this method.
+        // loses the weight of those made at the end of this method.
         for (int k = 0; k < number - 1; k++)
         {
     		// NONE mode (saw) scatters each piece at a random angle scaled by the last movement
@@ -510,6 +511,7 @@ public class DOAgarPlayerController : MonoBehaviour
                 __dir = _GetDirectionByMode(mode, __circle, __dir);
             }
             curcir = _SplitCircleByWeight(__circle, __dir, __weight);
+            if (curcir != null) made++;
             // RADIUS mode fans the pieces out evenly; with 4 parts each new circle is turned 90
             // degrees from the one before, and the source circle then gets the last turned vector.
             if (mode == SplitMode.RADIUS) {
@@ -522,13 +524,13 @@ public class DOAgarPlayerController : MonoBehaviour
 
         // Union timing restarts only when at least one circle was made; with every adapter taken,
         // no circle is created and the merge timer is left alone.
-        if (curcir != null) {
+        if (made > 0) {
             this._StartUnion();
         }
 
         // Subtracting after the loop keeps the total weight the same: 100 split into 4 gives three
         // new circles of 25, and the source drops from 100 to 25.
-        __circle.weight -= (number - 1) * __weight;
+        __circle.weight -= made * __weight;
     }
 
     private float _GetUnionTime()
@@ -599,7 +601,7 @@ public class DOAgarPlayerController : MonoBehaviour
         // Instantiate
         DOAgarPlayerCircle newCircle = _CreateNewCircle(__circle.transform.position, __weight);
         // Movement
-        newCircle.AddVariableVector(__direction, this._splitMovementTime);
+        if (newCircle != null) newCircle.AddVariableVector(__direction, this._splitMovementTime);
 
         return newCircle;
     }

@@ -36,9 +36,10 @@ public class DOAgarWindPlayerAdapter : MonoBehaviour
 	}
 
 	/// <summary>
-	/// GetKeyDown is sampled in FixedUpdate; a press in a frame with no physics step is not seen.
+	/// GetKeyDown is sampled at the start of Update, so a press in a frame with no physics step is
+	/// seen too.
 	/// </summary>
-	void FixedUpdate ()
+	void _ReadKeys ()
 	{
 		_isPress[_splitKey]=Input.GetKeyDown (_splitKey);
 		_isPress[_shootKey]=Input.GetKeyDown (_shootKey);
@@ -48,6 +49,8 @@ public class DOAgarWindPlayerAdapter : MonoBehaviour
 
 	void Update ()
 	{
+		_ReadKeys ();
+
 		if (!_controller.IsMine())
 			return;
 
@@ -63,8 +66,7 @@ public class DOAgarWindPlayerAdapter : MonoBehaviour
 		if (_isPress[_zoomMinusKey])
 			_controller.MinusCamera ();
 
-		// Flags are cleared after acting so a single press fires at most once even if Update runs
-		// again before the next FixedUpdate.
+		// Flags are cleared after acting so a single press fires at most once.
 		_isPress[_splitKey]=false;
 		_isPress[_shootKey]=false;
 		_isPress[_zoomPlusKey]=false;

@@ -92,8 +92,8 @@ public class DOInterpolation : MonoBehaviour {
 		DOInterpolationState state = _GetState(__data);
 
 		// Calls less than 0.01 s apart overwrite the last state's data instead of adding a new
-		// one.
-		if(deltaTime <= 0.01f) {
+		// one; the first state is always added.
+		if(deltaTime <= 0.01f && _statesNumber != 0) {
 			_states[_statesNumber-1].data = state.data;
 			return;
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -98,5 +99,20 @@ public class MainServerTests : ExampleRun
 		for (var clock = Stopwatch.StartNew(); !answer.Contains("_RecieveRoom") && clock.Elapsed.TotalSeconds < 12; ) answer = Play();
 		Assert.Contains("_RecieveRoom: 127.0.0.1:26002", answer);
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ARoomsFileThatFailsToLoadOnAReloadKeepsTheRoomsReadBefore()
+	{
+		WriteRooms((26001, 8, 0));
+		Gartera.Yxml.SaveXml(Path.Combine(_dir, "config.txt"), new DOAgarMainServerConfig { port = _port, maxConnections = 4, serversFile = "gameservers.txt" });
+		Start(0.3f, "main-server");
+		// Cut short, as when it is read while being written.
+		string rooms = Path.Combine(_dir, "gameservers.txt");
+		File.WriteAllText(rooms, File.ReadAllText(rooms).Substring(0, 100));
+		Engine.StepSeconds(5.1f);
+		var sorted = (SortedDictionary<int, DOAgarGameServerParameters>)Fields.Get(DOAgarMainServer.i, "_sortedServers");
+		Assert.Equal(26001, Assert.Single(sorted.Values).port);
+		Assert.Contains("Servers file not read", _log.ToString());
 	}
 }

@@ -72,6 +72,12 @@ public class MatchTests
 		circle.weight = 2000;
 		Engine.StepSeconds(1);
 		Assert.InRange(Match.Player.camera.orthographicSize, 3.4f, 3.6f);
+
+		// A player made but not yet set up (as a room queues its joiners) keeps its camera's size and scale.
+		Camera other = DOAgarFFA.i.CreatePlayer(new DOAgarPlayer.PlayerConfig()).camera;
+		Engine.Step(2);
+		Assert.Equal(5, other.orthographicSize);
+		Assert.Equal(new Vector3(1, 1, 1), other.transform.localScale);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -221,12 +227,25 @@ public class MatchTests
 		Assert.InRange(circle.weight, 630, 645);
 		Assert.Equal(6, Match.Roots("ShotBall(Clone)"));
 
+		// Light circles (below ignoreWeightSpeed) move at the start speed, plus the speed bonus.
+		DOAgarGameConfig.i.ignoreWeightSpeed = 1000;
 		Match.PickUp(circle, Bonus.SPEED, store: true);
 		Assert.False(Match.Player.HasBonus(Bonus.SPEED));
 		Assert.Equal(1.2f, Match.Player.addSpeed);
 		Assert.Equal("speed", Match.Ui("ActiveBonus").GetComponent<Image>().sprite.name);
-		Engine.StepSeconds(4);
+		Engine.StepSeconds(1);
+		Assert.Equal(DOAgarGameConfig.i.startSpeed + 1.2f, circle.speed);
+		Engine.StepSeconds(3);
 		Assert.Equal(0, Match.Player.addSpeed);
+
+		// Two circles entering a bonus in one step take it once.
+		Match.Player.SplitCircleIntoEqualParts(circle, 2, Vector2.zero);
+		Match.Field.bonusGenerator.Generate();
+		Transform bonus = Match.Under<DOAgarBonus>("Field/Bonuses").Last().transform;
+		Match.Place(Match.Circles[0], bonus.position.x, bonus.position.y);
+		Match.Place(Match.Circles[1], bonus.position.x, bonus.position.y);
+		Engine.Step(2);
+		Assert.Equal(0, Fields.Get(Match.Field.bonusGenerator, "_curNumber"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -274,7 +293,9 @@ public class MatchTests
 		Match.Place(bomb, 0, 0);
 		bomb.Boom();
 		Assert.InRange(c[0].weight, 0.4f * c[2].weight - 1, 0.4f * c[2].weight + 1);
-		Assert.InRange(c[1].weight, c[2].weight - 61, c[2].weight - 59);
+		// At 1 of the radius 2: damage 3 * (1 - 1 / 4) + 1 = 3.25, 0.8 of the weight it takes thrown out.
+		float left = c[2].weight * (1 - 0.8f * (1 - 1 / 3.25f));
+		Assert.InRange(c[1].weight, left - 1, left + 1);
 	}
 
 	[Fact]
@@ -422,6 +443,17 @@ public class MatchTests
 		Assert.InRange(circle.weight, 53, 54);
 		Match.Player.SplitCircleIntoEqualParts(Match.Circles[1], 4, Vector2.zero);
 		Assert.Equal(16, Match.Player.circlesNumber);
+
+		// Two parts merge and a split follows in the same frame: the merged part's adapter is freed only at its
+		// destroy, so no circle is made and no weight is lost.
+		Engine.Step();
+		Match.Circles[1].weight = 400;
+		float total = Match.Circles.Sum(c => c.weight);
+		Match.Player.Union(Match.Circles[1], Match.Circles[2]);
+		Match.Player.SplitCircles();
+		Assert.Equal(15, Match.Player.circlesNumber);
+		Assert.InRange(Match.Circles.Sum(c => c.weight), total - 0.1f, total + 0.1f);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Theory]
