@@ -46,11 +46,13 @@ public abstract class DOUIElementsSliderCollection<T> : MonoBehaviour, IDOUIElem
 	public virtual void Add(T elem, int number)
 	{
 		GameObject gobj = _builder.Create(number);
+		if (gobj == null) return;
 		DOUIElementsSliderItem<T> item = GetItemFromGO(gobj);
 
 		item.Initialize(slider);
 		item.SetElement(elem);
 		item.number = number;
+		_items.Add(item);
 	}
 
 	public virtual void Remove(int number)

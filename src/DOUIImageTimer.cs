@@ -15,6 +15,7 @@ public class DOUIImageTimer : MonoBehaviour
 	private float				_startTime;
 
 	private bool				_isTimer;
+	private bool				_isRunning;
 
 	private float				_time;
 
@@ -33,15 +34,16 @@ public class DOUIImageTimer : MonoBehaviour
 		// step.
 		_step=1f/_time;
 		_value=0f;
+		_isTimer=true;
 
 		// Restarting while running only resets values, so a second coroutine is never started.
-		if (!_isTimer)
+		if (!_isRunning)
 			StartCoroutine (IETimer ());
-		_isTimer=true;
 	}
 
 	private IEnumerator IETimer ()
 	{
+		_isRunning=true;
 		while (_time>0f)
 		{
 			_time-=Time.deltaTime;
@@ -50,7 +52,9 @@ public class DOUIImageTimer : MonoBehaviour
 
 			yield return null;
 		}
-		_EndTimer ();
+		_isRunning=false;
+		if (_isTimer)
+			_EndTimer ();
 	}
 
 	private void _EndTimer ()

@@ -136,8 +136,8 @@ public class DOUIListBox : DOUIListBoxControl
 	}
 
 	/// <summary>
-	/// Elements are notified first, then listeners. The header click that follows toggles the box,
-	/// so a pick from an open list closes it.
+	/// Elements are notified first, then listeners. The header click that follows closes an open
+	/// box; a closed one stays closed.
 	/// </summary>
 	public override void OnClickListItem(DOUIListItem item)
 	{
@@ -153,7 +153,7 @@ public class DOUIListBox : DOUIListBoxControl
 			listener.OnClickListItem(item);
 		}
 
-		OnClickListHeader(false);
+		if (_active) OnClickListHeader(false);
 	}
 	#endregion
 

@@ -53,7 +53,6 @@ public class DOUIListItemContainer : DOUIListBoxControl
 			
 			DOUIListItem item = gobj.GetComponent<DOUIListItem>();
 			
-			_AddNewItem(item);	
 			_builder.InitializeTransform(gobj.GetComponent<RectTransform>(), i);		
 			_InitializeItem(item, i);
 		}

@@ -69,6 +69,7 @@ public class DOUISquareBuilder : MonoBehaviour, IDOUISquareBuilder
 		if (HasNumber(number)) return null;
 
 		GameObject gobj = _InstantiateGO(number);
+		_AddToHash(number);
 		
 		_CalcPosition(gobj, number);
 

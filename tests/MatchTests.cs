@@ -333,6 +333,21 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void AStoppedBonusTimerGivesNoChargeAndARestartedOneRunsAtItsPace()
+	{
+		using var m = new Match();
+		m.Joined();
+		Match.Ui("Controls/Bomb/Timer").GetComponent<DOUIImageTimer>().StopTimer();
+		DOUIImageTimer saw = Match.Ui("Controls/Saw/Timer").GetComponent<DOUIImageTimer>();
+		saw.StopTimer();
+		saw.StartTimer();
+		Engine.StepSeconds(10);
+		Assert.False(Match.Player.HasBonus(Bonus.BOMB));
+		Assert.InRange(Match.Ui("Controls/Saw/Timer").GetComponent<Image>().fillAmount, 0.45f, 0.55f);
+		Assert.False(Match.Player.HasBonus(Bonus.SAW));
+	}
+
+	[Fact]
 	public void ABlackHoleSwallowsKeepingTheHeaviestHiddenShrinksAndShootsItOut()
 	{
 		using var m = new Match(blackHole: true);

@@ -118,6 +118,9 @@ public class MenuTests : ExampleRun
 		DOUIListBox servers = Find("Menu/Servers").GetComponent<DOUIListBox>();
 		servers.SetActiveItem(1);
 		Assert.Equal("Main localhost", TextAt("Menu/Servers/Header/Closed/Text"));
+		// Preselecting keeps the closed box closed; each row is in the list once.
+		Assert.False(servers.active);
+		Assert.Equal(2, Find("Menu/Controls/List/Items").GetComponent<DOUIListItemContainer>().items.Count);
 		servers.SetActiveItem(7);
 		Assert.Equal(0, servers.activeItem.number);
 		Assert.Equal("Main 127.0.0.1", TextAt("Menu/Servers/Header/Closed/Text"));

@@ -32,7 +32,10 @@ public class ToolsTests : ExampleRun
 		Assert.True(Shown("ServerMessage/Window"));
 		Assert.Equal("Test message", MessageText);
 		Assert.Equal("flag_1", Engine.Find("Tools/TestSlider/Items/Item_3").GetComponent<Image>().sprite.name);
+		Assert.Equal("flag_1", Engine.Find("Tools/TestSlider").GetComponent<DOUISpriteSlider>().GetElement(3)?.name);
 		Assert.NotNull(Engine.Find("Tools/TestBuilder/Item_3"));
+		Do("send Tools/TestBuilder Test 3");
+		Assert.Equal(3, Engine.Find("Tools/TestBuilder").transform.childCount);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -58,7 +61,27 @@ public class ToolsTests : ExampleRun
 		Do("mouse 400 240 up");
 		Assert.False(Shown("Menu/Grid/On"));
 		Assert.False(Shown("Menu/Mass/On"));
+		// Outside the filter's screen box: nothing reaches the targets.
+		Do("mouse 10 10 down");
+		Do("mouse 10 10 up");
+		Assert.False(Shown("Menu/Grid/On"));
+		Assert.False(Shown("Menu/Mass/On"));
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void YastringePullsARotatedObjectOntoItsTarget()
+	{
+		Start("client", "");
+		var follower = new GameObject("Follower").AddComponent<Gartera.Yastringe>();
+		follower.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 90));
+		follower.target = new GameObject("Target").transform;
+		follower.target.position = new Vector3(10, 0, 0);
+		follower.speed = 5;
+		follower.StartUnion();
+		Engine.StepSeconds(2);
+		Assert.InRange(follower.transform.position.x, 9.9f, 10);
+		Assert.InRange(follower.transform.position.y, -0.1f, 0.1f);
 	}
 
 	[Fact]

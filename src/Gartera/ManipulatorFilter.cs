@@ -62,13 +62,13 @@ namespace Gartera {
 		}
 		
 	    private void OnPress(Manipulator manipulator) {
-	        if (_OnPressObject != null) {
+	        if (_OnPressObject != null && _IsFilter(manipulator.startPositionGUI)) {
 	    	    _OnPressObject.SendMessage(_OnPress, (object)manipulator);
 	        }
 	    }
 		
 	    private void OnRelease(Manipulator manipulator) {
-	        if (_OnReleaseObject != null) {
+	        if (_OnReleaseObject != null && _IsFilter(manipulator.curPositionGUI)) {
 	        	_OnReleaseObject.SendMessage(_OnRelease, (object)manipulator);
 	        }
 	    }

@@ -27,7 +27,7 @@ public class Yastringe : MonoBehaviour{
 		float delta = this.speed * Time.deltaTime;
 		this.transform.Translate(new Vector3((this.target.position.x - this.transform.position.x) * delta,
 		                                     (this.target.position.y - this.transform.position.y) * delta,
-		                                     (this.target.position.z - this.transform.position.z) * delta));
+		                                     (this.target.position.z - this.transform.position.z) * delta), Space.World);
 	}
 }
 }
