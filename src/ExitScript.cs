@@ -5,7 +5,7 @@ public class ExitScript : MonoBehaviour {
 	/// <summary>
 	/// Escape is also what the Android back key reports.
 	/// </summary>
-	void FixedUpdate () {
+	void Update () {
 		if (Input.GetKeyDown(KeyCode.Escape)) {
 			Application.Quit();
 		}

@@ -8,15 +8,16 @@ public class FunctionByKey : MonoBehaviour {
 	private bool _isKey = false;
 
 	/// <summary>
-	/// The key seen in a fixed step is held until Update calls target once.
+	/// Read every frame, as a key-down lasts one frame; Update then calls target once.
 	/// </summary>
-	void FixedUpdate() {
+	void _ReadKey() {
 		if (Input.GetKeyDown(code)) {
 			_isKey = true;
 		}
 	}
 	
 	void Update () {
+		_ReadKey();
 		if (_isKey) {
 			target.Call(code);
 			_isKey = false;

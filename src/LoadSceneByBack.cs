@@ -6,15 +6,16 @@ public class LoadSceneByBack : MonoBehaviour {
 	private bool _isBack = false;
 
 	/// <summary>
-	/// Escape, the Android back key, requests sceneName on the next Update.
+	/// Escape, the Android back key, requests sceneName. Read every frame, as a key-down lasts one frame.
 	/// </summary>
-	void FixedUpdate () {
+	void _ReadBack () {
 		if (Input.GetKeyDown(KeyCode.Escape)) {
 			_isBack = true;
 		}
 	}
 
 	void Update() {
+		_ReadBack();
 		if (_isBack) {
 			Application.LoadLevel(sceneName);
 		}
