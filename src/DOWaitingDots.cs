@@ -25,11 +25,12 @@ public class DOWaitingDots : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Each call starts a new coroutine. Calling it again within one refreshRate of SwitchOff
-	/// leaves the old loop running as well.
+	/// A call while the dots run changes nothing. Calling it again within one refreshRate of
+	/// SwitchOff leaves the old loop running as well.
 	/// </summary>
 	public void SwitchOn()
 	{
+		if (_isSwitchOn) return;
 		textUI.text = string.Empty;
 		_curNumber = 0;
 		_isSwitchOn = true;

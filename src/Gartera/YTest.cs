@@ -9,19 +9,18 @@ public class YTest{
 	}
 
 	public void Log<T>(T[,] arr){
-		StreamWriter sw = this._Writer();
-		int n = arr.GetLength(0);
-		int m = arr.GetLength(1);
-		string str;
-		for(int y=0; y<n; y++){
-			str = string.Empty;
-			for(int x=0; x<m; x++){
-				str += arr[y, x].ToString();
+		using(StreamWriter sw = this._Writer()){
+			int n = arr.GetLength(0);
+			int m = arr.GetLength(1);
+			string str;
+			for(int y=0; y<n; y++){
+				str = string.Empty;
+				for(int x=0; x<m; x++){
+					str += arr[y, x].ToString();
+				}
+				sw.WriteLine(str);
 			}
-			sw.WriteLine(str);
 		}
-
-		sw.Close();
 	}
 
 	private StreamWriter _Writer(){

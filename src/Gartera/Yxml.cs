@@ -10,23 +10,21 @@ public class Yxml{
 	public static void SaveXml<T>(string path, T obj) where T : class{
 		XmlSerializer serializer = new XmlSerializer(typeof(T));
 		// FileMode.Create overwrites any existing file at path.
-		FileStream fs = new FileStream(path, FileMode.Create);
-		serializer.Serialize(fs, obj);
-		fs.Close();
+		using(FileStream fs = new FileStream(path, FileMode.Create)){
+			serializer.Serialize(fs, obj);
+		}
 	}
 
 	public static T LoadXml<T>(string path) where T : class{
 		XmlSerializer serializer = new XmlSerializer(typeof(T));
-		FileStream fs = new FileStream(path, FileMode.Open);
-		XmlReaderSettings settings = new XmlReaderSettings();
-		// A null resolver keeps the reader from fetching external entities or DTDs while loading.
-		settings.XmlResolver = null;
-		XmlReader reader = XmlReader.Create(fs, settings);
-		T obj = serializer.Deserialize(reader) as T;
-		reader.Close();
-		fs.Close();
-
-		return obj;
+		using(FileStream fs = new FileStream(path, FileMode.Open)){
+			XmlReaderSettings settings = new XmlReaderSettings();
+			// A null resolver keeps the reader from fetching external entities or DTDs while loading.
+			settings.XmlResolver = null;
+			using(XmlReader reader = XmlReader.Create(fs, settings)){
+				return serializer.Deserialize(reader) as T;
+			}
+		}
 	}
 }
 }
