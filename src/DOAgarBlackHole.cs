@@ -48,7 +48,7 @@ public class DOAgarBlackHole : MonoBehaviour
 	/// <summary>
 	/// Server-side setup; only a non-test instance starts broadcasting its scale to other peers.
 	/// </summary>
-	public void Initalize( DOAgarBlackHoleManager manager )
+	public void Initialize( DOAgarBlackHoleManager manager )
 	{
 		_test = manager.test;
 		transform.parent = manager.transform;

@@ -136,7 +136,7 @@ public class DOAgarBlackHoleManager : MonoBehaviour
 	{
 		_blackHole = _CreateBlackHole( DOAgarGameField.i.ballsGenerator.GetRandomPosition(_bhPrefab.transform.position.z) );
 		_blackHole.onBlackHole += OnBlackHoleTarget;
-		_blackHole.Initalize( this );
+		_blackHole.Initialize( this );
 	}
 	
 	DOAgarBlackHole _CreateBlackHole( Vector3 pos )

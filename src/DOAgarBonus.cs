@@ -34,7 +34,7 @@ public class DOAgarBonus : MonoBehaviour
 	
 	
 
-	public void Inialize( DOAgarBonuses.Bonus __type )
+	public void Initialize( DOAgarBonuses.Bonus __type )
 	{
 		_type = __type;
 	}

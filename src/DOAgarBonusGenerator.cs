@@ -24,12 +24,12 @@ public class DOAgarBonusGenerator : MonoBehaviour
 	{
 		_test = !( DOAgarApp.i != null && !DOAgarApp.i.isSingle );
 		
-		if( test ){ Initalize(); }
+		if( test ){ Initialize(); }
 	}
 	
 	
 
-	public void Initalize ()
+	public void Initialize ()
 	{
 		if( !_run ){ return; }
 		
@@ -46,7 +46,7 @@ public class DOAgarBonusGenerator : MonoBehaviour
 		DOAgarBonus bonus = _CreateBonus( DOAgarGameField.i.ballsGenerator.GetRandomPosition(_bonusPrefab.transform.position.z) );
 		// Type is drawn from the configured probabilities in DOAgarBonuses.
 		DOAgarBonuses.Bonus type = YRandom.AbsProb<DOAgarBonuses.Bonus>( DOAgarBonuses.i.probability );
-		bonus.Inialize( type );
+		bonus.Initialize( type );
 		bonus.transform.parent = transform;
 	}
 	

@@ -45,10 +45,10 @@ public class DOAgarBonuses : MonoBehaviour {
 	private void Awake()
 	{
 		_instance = this;
-		_Initailize();
+		_Initialize();
 	}
 	
-	private void _Initailize()
+	private void _Initialize()
 	{
 		for (int i = 0; i < _inspectorProbs.Length; i++)
 		{

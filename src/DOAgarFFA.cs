@@ -60,7 +60,7 @@ public class DOAgarFFA : MonoBehaviour {
         }
 
         if (DOAgarApp.i.startRoom) { _server.StartServer(DOAgarApp.i.serverParameters); return; }
-        StartCoroutine(WatingForStart());
+        StartCoroutine(WaitingForStart());
         _client.ConnectToServer(DOAgarApp.i.serverParameters.ip, DOAgarApp.i.serverParameters.port);
     }
 
@@ -183,7 +183,7 @@ public class DOAgarFFA : MonoBehaviour {
     [SerializeField] private float _startTime = 3f;
     private bool _isStartTimeOut = false;
 
-    private IEnumerator WatingForStart() {
+    private IEnumerator WaitingForStart() {
         while (!Network.isClient) {
             yield return null;
         }
@@ -216,20 +216,20 @@ public class DOAgarFFA : MonoBehaviour {
             yield return null;
         }
 
-        _DiscconectAndExit();
+        _DisconnectAndExit();
     }
 
-    private void _DiscconectAndExit() {
+    private void _DisconnectAndExit() {
         Disconnect();
         DOAgarApp _app = DOAgarApp.i;
         _app.admob.CheckAndShowInterstitial();
         _app.google.UpdateLeaderboard("BestScore", Mathf.Min((int)_playerController.GetComponent<DOAgarPlayerController>().playerData.score, _maxGoogleRecord));
-        StartCoroutine(IEWatingForDisconnect());
+        StartCoroutine(IEWaitingForDisconnect());
     }
 
     [SerializeField] private int _maxGoogleRecord = 10000;
 
-    private IEnumerator IEWatingForDisconnect() {
+    private IEnumerator IEWaitingForDisconnect() {
 
         while (Network.isClient) {
             yield return null;

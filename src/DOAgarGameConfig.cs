@@ -76,7 +76,7 @@ public class DOAgarGameConfig : MonoBehaviour
 	/// <summary>
 	/// Default rate 5 gives a period of 0.2 seconds; a rate of 0 gives infinity.
 	/// </summary>
-	public float weightRefreshPeroid
+	public float weightRefreshPeriod
 	{
 		get
 		{

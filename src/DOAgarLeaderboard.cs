@@ -33,13 +33,13 @@ public class DOAgarLeaderboard : MonoBehaviour {
 	}
 
 	private void Awake() {
-		if (_initOnStart) Initalize();
+		if (_initOnStart) Initialize();
 	}
 
 	/// <summary>
 	/// Must run before SetTop, SetTopColor or SetTopPercent, which index _places.
 	/// </summary>
-	public void Initalize() {
+	public void Initialize() {
 		_rt = GetComponent<RectTransform>();
 
 		_InitializePositions();
@@ -53,7 +53,7 @@ public class DOAgarLeaderboard : MonoBehaviour {
 
 		for (int i = 0; i < _topNumber; i++) _AddPosition();
 
-		_CaclTransformsPositions();
+		_CalcTransformsPositions();
 	}
 
 	/*DO_CALCULATING*/
@@ -73,13 +73,13 @@ public class DOAgarLeaderboard : MonoBehaviour {
 	}
 
 	/*DO_UPDATING_GAME*/
-	private void _CaclTransformsPositions() {
+	private void _CalcTransformsPositions() {
 		for (int i = 0; i < _places.Count; i++)
-			_CaclTransformPosition(_places[i].rt, i);
+			_CalcTransformPosition(_places[i].rt, i);
 	}
 
 	/*DO_CALCULATING*/
-	private void _CaclTransformPosition(RectTransform tr, int num) {
+	private void _CalcTransformPosition(RectTransform tr, int num) {
 		// Rows split the height evenly; a 100-high board with 5 rows gives 20 each, placed at y 0,
 		// -20, -40.
 		float height = _rt.rect.height / _places.Count;

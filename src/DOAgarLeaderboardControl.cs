@@ -23,11 +23,11 @@ public class DOagarLeaderboardControl : MonoBehaviour {
 	private DOAgarLeaderboard _activeLb;
 
 	private void Awake() {
-		_InitalizeMode();
+		_InitializeMode();
 		_SetActiveLB();
 	}
 
-	private void _InitalizeMode() {
+	private void _InitializeMode() {
 		// Falls back to FFA when the app object is not initialised, for example when the scene is
 		// run on its own.
 		_type = DOAgarApp.isInitialize ? DOAgarApp.i.type :
@@ -53,7 +53,7 @@ public class DOagarLeaderboardControl : MonoBehaviour {
 
 	private void _Activate(DOAgarLeaderboard _lb) {
 		_activeLb = _lb;
-		_lb.Initalize();
+		_lb.Initialize();
 		_lb.gameObject.SetActive(true);
 	}
 

@@ -25,7 +25,7 @@ public class DOAgarMainClient : MonoBehaviour {
     }
 
     // Server
-    public void ConenctToMainServer(string ip, int port) {
+    public void ConnectToMainServer(string ip, int port) {
         Network.Connect(ip, port);
     }
 

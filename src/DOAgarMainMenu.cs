@@ -61,7 +61,7 @@ public class DOAgarMainMenu : MonoBehaviour {
 		_MenuToConfig();
 
 		DOAgarGameServerParameters server = DOAgarApp.i.config.servers[_serversList.activeItem.number];
-		DOAgarMainClient.i.ConenctToMainServer(server.ip, server.port);
+		DOAgarMainClient.i.ConnectToMainServer(server.ip, server.port);
 		_exit.enabled = false;
 	}
 

@@ -180,7 +180,7 @@ public class DOAgarPlayerController : MonoBehaviour
 		DOAgarGameField.i.SetActiveGrid(_playerData.config.showNet);
 
 		_UpdateCircleWeights();
-		InvokeRepeating("_UpdateCircleWeights", 0.1f, DOAgarGameConfig.i.weightRefreshPeroid);
+		InvokeRepeating("_UpdateCircleWeights", 0.1f, DOAgarGameConfig.i.weightRefreshPeriod);
 
 		_UpdatingCameraSize();
 		InvokeRepeating("_UpdatingCameraSize", 0.25f, 0.5f);
@@ -865,7 +865,7 @@ public class DOAgarPlayerController : MonoBehaviour
 		UseSawOnCircle(_mainCircle);
 	}
 
-	public void UseSawOnCircle(DOAgarPlayerCircle __cirlce, bool useit = false)
+	public void UseSawOnCircle(DOAgarPlayerCircle __circle, bool useit = false)
 	{
 		// A saw entry whose object was destroyed is cleared so a new saw can begin; a live saw
 		// blocks a second one.
@@ -887,9 +887,9 @@ public class DOAgarPlayerController : MonoBehaviour
 			return;
 		}
 
-		_activeBonuses.Add(DOAgarBonuses.Bonus.SAW, __cirlce.gameObject);
+		_activeBonuses.Add(DOAgarBonuses.Bonus.SAW, __circle.gameObject);
 
-		__cirlce.UseSaw();
+		__circle.UseSaw();
 
 		Invoke("_SawDeactivateRPC", DOAgarBonuses.i.sawTime);
 	}
@@ -928,13 +928,13 @@ public class DOAgarPlayerController : MonoBehaviour
 		}
 	}
 
-	public void UsePizza(bool usit = false)
+	public void UsePizza(bool useit = false)
 	{
         DelayPizza();
 	}
-    public void UsePizzaOnCircle(DOAgarPlayerCircle __cirlce)
+    public void UsePizzaOnCircle(DOAgarPlayerCircle __circle)
     {
-        this.SplitCircleIntoEqualParts(__cirlce, DOAgarBonuses.i.pizzaNumber, Vector2.zero, SplitMode.RADIUS);
+        this.SplitCircleIntoEqualParts(__circle, DOAgarBonuses.i.pizzaNumber, Vector2.zero, SplitMode.RADIUS);
     }
 
 	#endregion
@@ -1225,7 +1225,7 @@ public class DOAgarPlayerController : MonoBehaviour
 		if (circle.weight <= DOAgarGameConfig.i.startMassDecrease) {
 			circle.weight *= (1);
 		} else {
-			circle.weight *= (1 - DOAgarGameConfig.i.massDecrease * DOAgarGameConfig.i.weightRefreshPeroid);
+			circle.weight *= (1 - DOAgarGameConfig.i.massDecrease * DOAgarGameConfig.i.weightRefreshPeriod);
 		}
 	}
 	#endregion

@@ -60,7 +60,7 @@ public class DOAgarPlayerInterface : MonoBehaviour {
 	public void Initialize(DOAgarPlayerController __controller, bool isLeft) {
 		_controller = __controller;
 
-		_InitalizeButtons();
+		_InitializeButtons();
 		_InitializeControllerSide(isLeft);
 
 		_controllerObject.SetActive(true);
@@ -69,7 +69,7 @@ public class DOAgarPlayerInterface : MonoBehaviour {
 		SetActiveTop(_controller.playerData.config.showTop);
 	}
 
-	private void _InitalizeButtons() {
+	private void _InitializeButtons() {
 		UpdateUI();
 	}
 

@@ -49,7 +49,7 @@ public class DOAgarServerController : MonoBehaviour
 			DOAgarFFA.i.playersSync.Initialize ();
 			DOAgarGameField.i.ballsGenerator.gameObject.SetActive (true);
 			DOAgarGameField.i.bhManager.Initialize ();
-			DOAgarGameField.i.bonusGenerator.Initalize ();
+			DOAgarGameField.i.bonusGenerator.Initialize ();
 			// Every 15 seconds, player objects whose playerID is not among live connections are
 			// destroyed.
 			InvokeRepeating ("_CheckConnections",1,15);

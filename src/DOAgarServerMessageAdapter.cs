@@ -3,12 +3,12 @@ using UnityEngine;
 public class DOAgarServerMessageAdapter : MonoBehaviour {
     [SerializeField] private NetworkView _net;
 
-    public static bool isMessRecieved {get; private set;}
+    public static bool isMessReceived {get; private set;}
 
     [RPC]
     private void _ServerMessageRPC(string mess, bool show,  NetworkMessageInfo info) {
-        if (isMessRecieved && !show) return;
-        isMessRecieved = true;
+        if (isMessReceived && !show) return;
+        isMessReceived = true;
         Debug.Log("Server Message");
         DOAgarServerMessage.i.ShowMessage(mess);
     }
@@ -16,11 +16,11 @@ public class DOAgarServerMessageAdapter : MonoBehaviour {
     //RECIEVE STATUS
     [RPC]
     private void _IsMessRecievedRPC(NetworkMessageInfo info) {
-        _net.RPC("_MessRecieveStatusRPC", info.sender, isMessRecieved);
+        _net.RPC("_MessRecieveStatusRPC", info.sender, isMessReceived);
     }
 
     [RPC]
-    private void _MessRecieveStatusRPC(bool isrecieved) {
+    private void _MessRecieveStatusRPC(bool isReceived) {
 
     }
 }

@@ -61,7 +61,7 @@ public class RoomConnectionsTest : MonoBehaviour{
 		}
 
 		
-		DOAgarMainClient.i.ConenctToMainServer(this.testServer.ip, this.testServer.port);
+		DOAgarMainClient.i.ConnectToMainServer(this.testServer.ip, this.testServer.port);
 	}
 
 	private void OnFFA(){

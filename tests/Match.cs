@@ -50,7 +50,7 @@ class Match : ExampleRun
 		Fields.Set(Player, "_pickupProbability", store ? 1f : 0f);
 		Field.bonusGenerator.Generate();
 		DOAgarBonus bonus = Under<DOAgarBonus>("Field/Bonuses").Last();
-		bonus.Inialize(kind);
+		bonus.Initialize(kind);
 		Place(circle, bonus.transform.position.x, bonus.transform.position.y);
 		Engine.Step(2);
 	}

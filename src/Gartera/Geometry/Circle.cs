@@ -14,7 +14,7 @@ public class Circle : MonoBehaviour
 		TOP_RIGHT = 5,
 	};
 	
-	private const float _agnlePerSegment = 60;
+	private const float _anglePerSegment = 60;
 
     public static SegmentPoint CalcSegmentPoint(Vector3 point, Vector2 tpoint) {
 		// 中心点から入力位置までの距離
@@ -27,7 +27,7 @@ public class Circle : MonoBehaviour
 		Debug.Log("Circle Angle: " + deg);
 		if (deg < 0) deg += 360;
 		
-		float segment = deg / _agnlePerSegment;
+		float segment = deg / _anglePerSegment;
 		
 		int segment_int = (int)(segment+1e-11f); // 誤差分(切り捨て)
 		return (SegmentPoint)(segment_int);

@@ -26,7 +26,7 @@ namespace Gartera.YTextures {
 		float _X_tiling;
 		float _Y_tiling;
 		
-		TilingAdapter _paretnMaterial;
+		TilingAdapter _parentMaterial;
 		
 		public Vector2 PnormalSize = Vector2.zero;
 		Vector2 _normalSize = Vector2.zero;
@@ -49,14 +49,14 @@ namespace Gartera.YTextures {
 			if (parent != null) {
 				// parent must carry a TilingAdapter, and parents must not form a cycle, since each
 				// Refresh refreshes its parent first.
-				_paretnMaterial = parent.GetComponent<TilingAdapter>();
-				_paretnMaterial.Refresh();
+				_parentMaterial = parent.GetComponent<TilingAdapter>();
+				_parentMaterial.Refresh();
 				
-				_normalSize = (PnormalSize == Vector2.zero)? _paretnMaterial.normalSize : _normalSize;
+				_normalSize = (PnormalSize == Vector2.zero)? _parentMaterial.normalSize : _normalSize;
 				
-				_texture = (Ptexture == null)? _paretnMaterial.texture : _texture;
-				_X_tiling = (PX_tiling == 0)? _paretnMaterial.X_tiling : _X_tiling;
-				_Y_tiling = (PY_tiling == 0)? _paretnMaterial.Y_tiling : _Y_tiling;
+				_texture = (Ptexture == null)? _parentMaterial.texture : _texture;
+				_X_tiling = (PX_tiling == 0)? _parentMaterial.X_tiling : _X_tiling;
+				_Y_tiling = (PY_tiling == 0)? _parentMaterial.Y_tiling : _Y_tiling;
 			}
 		}
 		
