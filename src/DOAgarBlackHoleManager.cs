@@ -115,14 +115,14 @@ public class DOAgarBlackHoleManager : MonoBehaviour
 		
 		// Shrink speed per second so the scale reaches zero after _blackHoleDisappearTime, e.g.
 		// scale 4 over 1 s gives 4 per second.
-		float _bhSize = _blackHole.transform.localScale.x / _blackHoleDisappearTime;
+		float _shrinkSpeed = _blackHole.transform.localScale.x / _blackHoleDisappearTime;
 		Vector2 _size = _blackHole.transform.localScale;
 		
 		// Ends once _BlackHoleDisappear clears _isbh.
 		while( _isbh )
 		{
-			_size.x -= _bhSize * Time.deltaTime;
-			_size.y -= _bhSize * Time.deltaTime;
+			_size.x -= _shrinkSpeed * Time.deltaTime;
+			_size.y -= _shrinkSpeed * Time.deltaTime;
 			
 			_blackHole.transform.localScale = _size;
 			
@@ -231,7 +231,7 @@ public class DOAgarBlackHoleManager : MonoBehaviour
 	/// </summary>
 	void _HandlePlayerCircle( DOAgarPlayerCircle circle )
 	{
-		DOAgarPlayerCircle _circle = circle;
+		DOAgarPlayerCircle _circleToDestroy = circle;
 		
 		// The first circle is kept hidden without destroying anything.
 		if( _bestCircle == null ){
@@ -240,12 +240,12 @@ public class DOAgarBlackHoleManager : MonoBehaviour
 		}else{
 			if( circle.weight > _bestCircle.weight ){
 				// When the new circle is heavier, the previous best becomes the one to destroy.
-				_circle = _bestCircle;
+				_circleToDestroy = _bestCircle;
 				_bestCircle = circle;
 				_HideCircle( _bestCircle );
 			}
 			
-			_circle.CallDestroy();
+			_circleToDestroy.CallDestroy();
 		}
 	}
 	

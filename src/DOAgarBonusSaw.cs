@@ -132,11 +132,11 @@ public class DOAgarBonusSaw : MonoBehaviour {
 			return;
 			
 		// Hides the saw while its parent circle is inactive.
-		var v = this._parentCircle.isActive;
-		_SetVisibilityRPC(v);
+		var visible = this._parentCircle.isActive;
+		_SetVisibilityRPC(visible);
 		
 		if (!_test)
-			_net.RPC("_SetVisibilityRPC", RPCMode.Others, v);
+			_net.RPC("_SetVisibilityRPC", RPCMode.Others, visible);
 	}
 	
 	[RPC] private void _SetVisibilityRPC(bool _visible)

@@ -21,17 +21,17 @@ public class DOAgarCircleTrigger : MonoBehaviour
 			// IsHalf always returns true at present.
 			if (IsHalf(otherCircle))
 			{
-				var py = IsOnePlayer(otherCircle);
-				var teamBool = IsTeam(otherCircle);
+				var isOnePlayer = IsOnePlayer(otherCircle);
+				var isTeam = IsTeam(otherCircle);
 				// The owner merges its own split parts. Any other pair is settled by the server.
-				if (_circle.IsMine() && py)
+				if (_circle.IsMine() && isOnePlayer)
 				{
 					Union(otherCircle);
 				}
 				else
 				if (_circle.test || Network.isServer)
 				{
-					if (!py && !teamBool)
+					if (!isOnePlayer && !isTeam)
 					{
                         CompareWeight(_circle, otherCircle);
 					}

@@ -157,9 +157,9 @@ public class DOAgarFFA : MonoBehaviour {
     }
 
     public GameObject CreateServerController() {
-        GameObject _player = Instantiate(_serverObject, _serverObject.transform.position, Quaternion.identity) as GameObject;
-        _player.name = "Server";
-        return _player;
+        GameObject _server = Instantiate(_serverObject, _serverObject.transform.position, Quaternion.identity) as GameObject;
+        _server.name = "Server";
+        return _server;
     }
 
     public class PlayerStartInfo {

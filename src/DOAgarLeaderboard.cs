@@ -19,7 +19,7 @@ public class DOAgarLeaderboard : MonoBehaviour {
 
 	public class DOAgarLeaderboardPlace {
 		public RectTransform rt { get; set; }
-		public Text t { get; set; }
+		public Text text { get; set; }
 		public GameObject gobj { get; set; }
 	}
 
@@ -62,7 +62,7 @@ public class DOAgarLeaderboard : MonoBehaviour {
 
 		place.gobj = Instantiate(_textPrefab);
 		place.rt   = place.gobj.GetComponent<RectTransform>();
-		place.t    = place.gobj.GetComponent<Text>();
+		place.text = place.gobj.GetComponent<Text>();
 
 		// Each row is registered with _reverse so it gets mirrored together with the board.
 		place.rt.parent = _rt;
@@ -79,7 +79,7 @@ public class DOAgarLeaderboard : MonoBehaviour {
 	}
 
 	/*DO_CALCULATING*/
-	private void _CalcTransformPosition(RectTransform tr, int num) {
+	private void _CalcTransformPosition(RectTransform tr, int index) {
 		// Rows split the height evenly; a 100-high board with 5 rows gives 20 each, placed at y 0,
 		// -20, -40.
 		float height = _rt.rect.height / _places.Count;
@@ -87,7 +87,7 @@ public class DOAgarLeaderboard : MonoBehaviour {
 		tr.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, _rt.rect.width);
 		tr.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
 
-		tr.localPosition = new Vector3(0, -height * num, 0);
+		tr.localPosition = new Vector3(0, -height * index, 0);
 		tr.localScale    = new Vector3(1, 1, 1);
 	}
 
@@ -97,44 +97,44 @@ public class DOAgarLeaderboard : MonoBehaviour {
 		// blank.
 		int count = Mathf.Min(names.Count, _places.Count);
 
-		int num = 1;
+		int rank = 1;
 
 		for (int i = 0; i < _places.Count; i++)
-			_places[i].t.text = string.Empty;
+			_places[i].text.text = string.Empty;
 
 		// Rank follows the dictionary's ascending key order, so the smallest key is shown as place
 		// 1.
 		foreach (KeyValuePair<int, string> pair in names) {				
-			Text text = _places[num-1].t;
+			Text text = _places[rank-1].text;
 
-			text.text = " " + num.ToString() + " " + pair.Value;
+			text.text = " " + rank.ToString() + " " + pair.Value;
 
-			if (++num > count) break;
+			if (++rank > count) break;
 		}
 	}
 
 	public void SetTopColor(Color[] colors) {
 		int count = Mathf.Min(colors.Length, _places.Count);
 
-		for (int i = 0; i < count; i++) _places[i].t.color = colors[i];
+		for (int i = 0; i < count; i++) _places[i].text.color = colors[i];
 	}
 
 	public void SetTopPercent(SortedDictionary<float, string> names) {
 		int count = Mathf.Min(names.Count, _places.Count);
 
-		int num = 1;
+		int rank = 1;
 
 		for (int i = 0; i < _places.Count; i++)
-			_places[i].t.text = string.Empty;
+			_places[i].text.text = string.Empty;
 
 		// Keys are percentages shown rounded; equal percentages cannot appear twice since keys are
 		// unique.
 		foreach (KeyValuePair<float, string> pair in names) {				
-			Text text = _places[num-1].t;
+			Text text = _places[rank-1].text;
 
 			text.text = pair.Value + " " + pair.Key.ToString("0") + "%";
 
-			if (++num > count) break;
+			if (++rank > count) break;
 		}
 	}
 

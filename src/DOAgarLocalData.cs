@@ -167,14 +167,12 @@ public class DOAgarLocalData : MonoBehaviour
     /// <returns></returns>
     public bool IsFirstRun()
     {
-        bool v = true;
-
         // Checking then setting the marker makes this return true only on the first call ever; a
         // second call on the same run returns false, so Initialize is the only caller here.
-        v = PlayerPrefs.HasKey(_firstRunRegistry);
+        bool hasRunBefore = PlayerPrefs.HasKey(_firstRunRegistry);
         PlayerPrefs.SetInt(_firstRunRegistry, 1);
 
-        return !v;
+        return !hasRunBefore;
     }
     [SerializeField] string _firstRunRegistry = "IsFirstRun";
 }

@@ -129,8 +129,8 @@ public class DOAgarMainServer : MonoBehaviour {
 
             DOAgarGameServerParametersList _newServers = _LoadGameServers(_cnfg.serversFile);
 
-            foreach (DOAgarGameServerParameters _sgsp in _newServers.list) {
-                _newSortedServers.Add(_sgsp.port, _sgsp);
+            foreach (DOAgarGameServerParameters _server in _newServers.list) {
+                _newSortedServers.Add(_server.port, _server);
             }
 
             _servers = _newServers;

@@ -337,10 +337,10 @@ public class DOAgarPlayerCircle : MonoBehaviour
 
   private void _BonusSawOnCircle(float x, float y)
   {
-    Vector2 coef = new Vector2(-x, -y);
-    coef.x += transform.position.x;
-    coef.y += transform.position.y;
-    _playerController.SawCircle(this, coef, 2);
+    Vector2 direction = new Vector2(-x, -y);
+    direction.x += transform.position.x;
+    direction.y += transform.position.y;
+    _playerController.SawCircle(this, direction, 2);
   }
 
   private void _CheckForSawOnCircle(float x, float y, NetworkViewID sawid)
@@ -362,12 +362,12 @@ public class DOAgarPlayerCircle : MonoBehaviour
 
   private void _SawOnCircle(float x, float y)
   {    
-    Vector2 coef = new Vector2(-x, -y);
-    coef.x += transform.position.x;
-    coef.y += transform.position.y;
+    Vector2 direction = new Vector2(-x, -y);
+    direction.x += transform.position.x;
+    direction.y += transform.position.y;
     _playerController.SplitCircleIntoEqualParts(this,
       DOAgarGameConfig.i.maxCirclePerPlayer, 
-      2 * coef, DOAgarPlayerController.SplitMode.NONE);
+      2 * direction, DOAgarPlayerController.SplitMode.NONE);
   }
 
   private void _SetWeight(float __weight)
@@ -383,12 +383,12 @@ public class DOAgarPlayerCircle : MonoBehaviour
 
   private void _UpdateSize()
   {
-    Vector3 pos = transform.localScale;
+    Vector3 scale = transform.localScale;
     
-    pos.x = pos.y =
+    scale.x = scale.y =
        Mathf.Sqrt(_weight) / _sizePeriod;
 
-    transform.localScale = pos;
+    transform.localScale = scale;
   }
 
   private void _UpdateSpeed()
@@ -434,8 +434,8 @@ public class DOAgarPlayerCircle : MonoBehaviour
 
   public void AddVariableVector(Vector3 vector, float time)
   {
-    Vector3 depVector = new Vector3(vector.x / time, vector.y / time, vector.z / time);
-    _vectorControl.AddVariableVector(vector, depVector);
+    Vector3 step = new Vector3(vector.x / time, vector.y / time, vector.z / time);
+    _vectorControl.AddVariableVector(vector, step);
   }
 
   private void _UpdateMovement()
@@ -466,13 +466,13 @@ public class DOAgarPlayerCircle : MonoBehaviour
   private void _MoveAroundCenter(Vector2 __center, float delta ,float angle = 30f)
   {    
     Vector2 center = __center;  
-    float grad = angle * Mathf.Deg2Rad;
-    float cos = Mathf.Sin(grad);
-    float sin = Mathf.Cos(grad);
+    float rad = angle * Mathf.Deg2Rad;
+    float sin = Mathf.Sin(rad);
+    float cos = Mathf.Cos(rad);
     float x =  center.x;
     float y = center.y;
-    center.x = x * sin - y * cos;
-    center.y = x * cos + y * sin;
+    center.x = x * cos - y * sin;
+    center.y = x * sin + y * cos;
 
     transform.Translate(center * delta);
   }

@@ -494,7 +494,7 @@ public class DOAgarPlayerController : MonoBehaviour
         __dir = _GetDirectionByMode(mode, __circle, __dir);
 
         float angle = 360f / number;
-        DOAgarPlayerCircle curcir = null;
+        DOAgarPlayerCircle newCircle = null;
         int made = 0;
         // Only number - 1 new circles are spawned; the source circle stays as the last part and
         // loses the weight of those made at the end of this method.
@@ -510,8 +510,8 @@ public class DOAgarPlayerController : MonoBehaviour
             if (mode == SplitMode.RANDOM) {
                 __dir = _GetDirectionByMode(mode, __circle, __dir);
             }
-            curcir = _SplitCircleByWeight(__circle, __dir, __weight);
-            if (curcir != null) made++;
+            newCircle = _SplitCircleByWeight(__circle, __dir, __weight);
+            if (newCircle != null) made++;
             // RADIUS mode fans the pieces out evenly; with 4 parts each new circle is turned 90
             // degrees from the one before, and the source circle then gets the last turned vector.
             if (mode == SplitMode.RADIUS) {
@@ -756,22 +756,22 @@ public class DOAgarPlayerController : MonoBehaviour
 		Vector3 mid = Vector3.zero;
 
 		// count valid circles
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < _circles.Count; i ++)
 		{
 			DOAgarPlayerCircle circle = _circles[i];
 			if (circle.IsValid())
 			{
-				num ++;
+				count ++;
 				mid += circle.gameObject.transform.position;
 			}
 		}
 
 		//calc
-		if (num == 0)
+		if (count == 0)
 			mid = _circles[0].gameObject.transform.position;
 		else
-			mid /= num;
+			mid /= count;
 		
 		_playerCamera.gameObject.transform.position = new Vector3 (mid.x, mid.y, _playerCamera.gameObject.transform.position.z);
 	}
@@ -950,14 +950,14 @@ public class DOAgarPlayerController : MonoBehaviour
     	_ui.ShowBonus(bonus);
     	// Speed always applies at once; for other bonuses this roll picks between storing a charge
     	// and firing it on the circle that picked it up.
-    	bool usedirectly = Random.Range(0, 1f) < _pickupProbability;
+    	bool store = Random.Range(0, 1f) < _pickupProbability;
 
     	switch (bonus)
     	{
     		case DOAgarBonuses.Bonus.SPEED: SpeedUp(); return; 
     	}
 
-    	if (usedirectly)
+    	if (store)
     	{
     		PickupBonusForUse(bonus);
     	}

@@ -122,9 +122,9 @@ public class DOAgarPlayerInterface : MonoBehaviour {
 
 	private void _ReverseController() {
 		// Flipping x mirrors the whole interface camera view for the right-handed layout.
-		Vector3 temp = _iCamera.transform.localScale;
-		temp.x *= -1;
-		_iCamera.transform.localScale = temp;
+		Vector3 scale = _iCamera.transform.localScale;
+		scale.x *= -1;
+		_iCamera.transform.localScale = scale;
 
 		_leftJoystick.gameObject.SetActive(false);
 		_rightJoystick.gameObject.SetActive(true);

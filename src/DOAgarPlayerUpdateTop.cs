@@ -57,10 +57,10 @@ public class DOAgarPlayerUpdateTop : MonoBehaviour
 
 	private void UpdateTopFFA()
 	{
-		GameObject obj=DOAgarFFA.i.playersObject;
+		GameObject playersObject=DOAgarFFA.i.playersObject;
 		var playerControllers=new List<DOAgarPlayerController>();
-		for (int i=0,k=obj.transform.childCount; i<k; i++)
-			playerControllers.Add(obj.transform.GetChild(i).GetComponent<DOAgarPlayerController>());
+		for (int i=0,k=playersObject.transform.childCount; i<k; i++)
+			playerControllers.Add(playersObject.transform.GetChild(i).GetComponent<DOAgarPlayerController>());
 
 		// Keys are weights truncated to int, heaviest first; two players with the same weight both
 		// stay thanks to the duplicate comparer.
@@ -80,10 +80,10 @@ public class DOAgarPlayerUpdateTop : MonoBehaviour
 		// throws.
 		int teamNumber=DOAgarTeam.i.config.teamNumber;
 
-		GameObject obj=DOAgarFFA.i.playersObject;
+		GameObject playersObject=DOAgarFFA.i.playersObject;
 		var playerControllers=new List<DOAgarPlayerController>();
-		for (int i=0,k=obj.transform.childCount; i<k; i++)
-			playerControllers.Add(obj.transform.GetChild(i).GetComponent<DOAgarPlayerController>());
+		for (int i=0,k=playersObject.transform.childCount; i<k; i++)
+			playerControllers.Add(playersObject.transform.GetChild(i).GetComponent<DOAgarPlayerController>());
 
 		int[] teamsWeights=new int[teamNumber];
 		int sumWeights=0;

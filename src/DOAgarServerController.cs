@@ -97,8 +97,8 @@ public class DOAgarServerController : MonoBehaviour
 	{
 		var connections=new List<string>();
 		// Connection strings must match the format stored in playerID for the comparison to work.
-		foreach (NetworkPlayer pl in Network.connections)
-			connections.Add (pl.ToString ());
+		foreach (NetworkPlayer player in Network.connections)
+			connections.Add (player.ToString ());
 
 		GameObject playersObject=DOAgarFFA.i.playersObject;
 		for (int i=0,k=playersObject.transform.childCount; i<k; i++)

@@ -26,8 +26,8 @@ public class DOAgarTeam : MonoBehaviour {
         return Random.Range(0, _config.teamNumber);
     }
 
-    public Color GetColor(int num) {
-        Color _color = _config.teamsColors[num];
+    public Color GetColor(int team) {
+        Color _color = _config.teamsColors[team];
         _color.r += _RandomDelta();
         _color.b += _RandomDelta();
         _color.g += _RandomDelta();

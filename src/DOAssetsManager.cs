@@ -18,13 +18,13 @@ public class DOAssetsManager<T> : MonoBehaviour where T : UnityEngine.Object, ne
 	}
 
 	virtual public T[] GetAllAssets() {
-		T[] sprs = new T[_assetsNumber];
+		T[] assets = new T[_assetsNumber];
 		
 		for(int i = 0; i < _assetsNumber; ++i){
-			sprs[i] = GetAsset(i);
+			assets[i] = GetAsset(i);
 		}
 
-		return sprs;
+		return assets;
 	}
 	
 	virtual public T[] GetLoadedAssets() {
@@ -32,8 +32,8 @@ public class DOAssetsManager<T> : MonoBehaviour where T : UnityEngine.Object, ne
 		int iter = 0;
 
 		// The SortedDictionary makes this ascending key order.
-		foreach(var assPair in _assets){
-			loaded[iter++] = assPair.Value;
+		foreach(var pair in _assets){
+			loaded[iter++] = pair.Value;
 		} return loaded;
 	}
 

@@ -26,7 +26,7 @@ public class DONetworkInterpolation : MonoBehaviour
 
     public DOAgarPlayerCircle circle;
 
-    private int m = 0;
+    private int _sendIntervalMs = 0;
     private float _lastSendTime = 0;
 
     private Vector3 p;
@@ -191,14 +191,14 @@ public class DONetworkInterpolation : MonoBehaviour
     }
 
     /// <summary>
-    /// m is updated only where this runs. While it stays 0, received timestamps are used unchanged.
+    /// _sendIntervalMs is updated only where this runs. While it stays 0, received timestamps are used unchanged.
     /// </summary>
     private void _SendData()
     {
         if (circle == null)
             return;
 
-        m = (int)((Network.time - _lastSendTime) * 1000);
+        _sendIntervalMs = (int)((Network.time - _lastSendTime) * 1000);
         _lastSendTime = (float)Network.time;
 
         net.RPC("_SyncData", RPCMode.Others, circle.transform.position);
@@ -211,7 +211,7 @@ public class DONetworkInterpolation : MonoBehaviour
             return;
 
         // A state no newer than states[0] is dropped, though stateCount still grows.
-        State newState = new State(__p, Quaternion.identity, (float)info.timestamp - (this.m > 0 ? (this.m / 1000f) : 0f));
+        State newState = new State(__p, Quaternion.identity, (float)info.timestamp - (this._sendIntervalMs > 0 ? (this._sendIntervalMs / 1000f) : 0f));
         if (stateCount == 0)
             states[0] = newState;
         else if (newState.t > states[0].t)

@@ -44,7 +44,7 @@ public class DOUIList : DOUIListBoxControl
 	protected virtual void Start()
 	{
 		// Recalculated again on every _Show, so that items added later are counted.
-		_showHeight = _CalcShowWeight();
+		_showHeight = _CalcShowHeight();
 	}
 	#endregion
 
@@ -76,7 +76,7 @@ public class DOUIList : DOUIListBoxControl
 	/// <summary>
 	/// The shown height is limited to _maxShowHeight even when the container is taller.
 	/// </summary>
-	protected float _CalcShowWeight()
+	protected float _CalcShowHeight()
 	{
 		return Mathf.Min(_maxShowHeight, _container.gameObject.GetComponent<RectTransform>().rect.height);
 	}
@@ -84,7 +84,7 @@ public class DOUIList : DOUIListBoxControl
 	protected virtual void _Show()
 	{
 		_isShowing = true;
-		_showHeight = _CalcShowWeight();
+		_showHeight = _CalcShowHeight();
 
 		StartCoroutine(IEShowing(_appearTime));
 	}

@@ -89,11 +89,11 @@ public class DOUIListBox : DOUIListBoxControl
 
 		DOUIListItem item = _container.items[0];
 
-		foreach (var lst in _container.items)
+		foreach (var listItem in _container.items)
 		{
-			if (number == lst.number)
+			if (number == listItem.number)
 			{
-				item = lst;
+				item = listItem;
 				break;
 			}
 		}

@@ -99,9 +99,9 @@ public class DOUIListItemContainer : DOUIListBoxControl
 	{
 		_builder.OnClickListItem(item);
 
-		foreach (var lst in _items)
+		foreach (var listItem in _items)
 		{
-			lst.OnClickListItem(item);
+			listItem.OnClickListItem(item);
 		}
 	}
 	#endregion

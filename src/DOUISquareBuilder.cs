@@ -78,11 +78,11 @@ public class DOUISquareBuilder : MonoBehaviour, IDOUISquareBuilder
 
 	protected virtual GameObject _InstantiateGO(int number)
 	{
-		GameObject gameObject = (GameObject)Instantiate(_itemPrefab);
-		gameObject.name = GetItemName(number);
-		gameObject.transform.parent = transform;
+		GameObject gobj = (GameObject)Instantiate(_itemPrefab);
+		gobj.name = GetItemName(number);
+		gobj.transform.parent = transform;
 
-		return gameObject;
+		return gobj;
 	}
 	#endregion
 

@@ -33,9 +33,9 @@ public class YDebug {
             Debug.Log(s);
         }
     }
-    public static void Log<K, V>(Dictionary<K, V> arr, string name) {
+    public static void Log<K, V>(Dictionary<K, V> dict, string name) {
         Debug.Log(name);
-        Debug.Log(YString.To<K, V>(arr));
+        Debug.Log(YString.To<K, V>(dict));
     }
     /// <summary>
     /// Rows follow the To2DArray rule: each needs at least as many items as the first row.

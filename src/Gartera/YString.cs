@@ -9,10 +9,10 @@ public class YString{
 		string str = string.Empty;
 		// First dimension is rows and second is columns; every element is followed by a space and
 		// every row by a newline.
-		int j = arr.GetLength(0);
-		int i = arr.GetLength(1);
-		for(int y=0; y<j; y++){
-			for(int x=0; x<i; x++){
+		int rows = arr.GetLength(0);
+		int columns = arr.GetLength(1);
+		for(int y=0; y<rows; y++){
+			for(int x=0; x<columns; x++){
 				str += arr[y, x].ToString()+" ";
 			}
 			str += '\n';
@@ -21,10 +21,10 @@ public class YString{
 		return str;
 	}
 
-	public static string To<K,V>(Dictionary<K,V> arr){
+	public static string To<K,V>(Dictionary<K,V> dict){
 		string str = string.Empty;
 		
-		foreach(KeyValuePair<K,V> pair in arr){
+		foreach(KeyValuePair<K,V> pair in dict){
 			str += pair.Key.ToString() + " => " + pair.Value.ToString()+"; ";
 		}
 		

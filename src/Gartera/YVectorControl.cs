@@ -87,8 +87,8 @@ public class YVectorControl : MonoBehaviour{
 	public Vector3 GetResult(){
 		Vector3 result = this._vectorSum;
 
-		foreach(VariableVector var in this._variables){
-			result += var.vector;
+		foreach(VariableVector variable in this._variables){
+			result += variable.vector;
 		}
 
 		return result;

@@ -43,10 +43,10 @@ namespace Gartera.Algorithms
 
 			if (p.Equals(_parent[p])) return p;
 			
-			T curp = Find_set(_parent[p], d + 1);
-			_parent[p] = curp;
+			T root = Find_set(_parent[p], d + 1);
+			_parent[p] = root;
 
-			return curp;
+			return root;
 		}
 
 		/// <summary>

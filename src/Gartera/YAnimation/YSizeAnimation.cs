@@ -16,14 +16,14 @@ public class YSizeAnimation : MonoBehaviour {
             return;
         }
 
-        _UpdateRotation(speed * Time.deltaTime);
+        _UpdateSize(speed * Time.deltaTime);
     }
 
     /// <summary>
     /// Adds dx to one local-scale axis of target, so speed is scale units per second and a negative
     /// speed shrinks.
     /// </summary>
-    private void _UpdateRotation(float dx) {
+    private void _UpdateSize(float dx) {
 		Vector3 vec = target.localScale;
 		switch (axis) {
 		case Axis.X: vec.x += dx; break;
