@@ -127,7 +127,7 @@ public class DOAgarPlayerCircleInterpolation : DOInterpolation {
 		// so the circle does not glide in from the origin.
 		if (_curStateID <= _ignoreStartState) {
 			_isInterpolate = false;
-			_serverPos = (Vector3)((DOCircleState)data).serverPos;
+			_serverPos = ((DOCircleState)data).serverPos;
 			_serverPos.z = _target.position.z;
 			_target.position = _serverPos;
 			return;
@@ -138,7 +138,7 @@ public class DOAgarPlayerCircleInterpolation : DOInterpolation {
 		// The start point is the previous server position, not the current drawn position, so any
 		// overshoot is dropped when a new state arrives.
 		_startPos    = _serverPos;
-		_serverPos   = _realPos = (Vector3)((DOCircleState)data).serverPos;
+		_serverPos   = _realPos = ((DOCircleState)data).serverPos;
 			
 		// Keeps the circle's own depth; server states carry only x and y.
 		_serverPos.z = _target.position.z;

@@ -663,7 +663,7 @@ public class DOAgarPlayerController : MonoBehaviour
                 return this._GetDirection(power);
             }
             case SplitMode.RADIUS: {
-                return (Vector2)YMathf.AdaptVectorToPower(YRandom.GetRandomVector2(0.1f, 1), power * this._RadiusSplitCoef);
+                return YMathf.AdaptVectorToPower(YRandom.GetRandomVector2(0.1f, 1), power * this._RadiusSplitCoef);
             }
             default: {
                 return __direction;

@@ -104,7 +104,7 @@ public class DOAgarPlayerUpdateTop : MonoBehaviour
 		{
 			// If every player weighs zero or there are no players, this is 0/0 and every team gets
 			// NaN.
-			float percent=(float)teamsWeights[i]/(float)sumWeights*100f;
+			float percent=(float)teamsWeights[i]/sumWeights*100f;
 			sortDictionary.Add(percent,DOAgarTeam.i.config.names[i]);
 			sortColorDictionary.Add(percent,DOAgarTeam.i.config.teamsColors[i]);
 		}

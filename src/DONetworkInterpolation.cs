@@ -107,7 +107,7 @@ public class DONetworkInterpolation : MonoBehaviour
 
                     // Near-equal timestamps keep t at 0 instead of dividing by almost zero.
                     if (length > 0.0001f)
-                        t = ((float)cacheTime - rhs.t) / length;
+                        t = (cacheTime - rhs.t) / length;
 
                     //Simulate physics while lerping the remote player's position
                     if (simulatePhysics)
@@ -141,7 +141,7 @@ public class DONetworkInterpolation : MonoBehaviour
         else
         {
             //Predict what the next state should be
-            float extrapTime = (float)cacheTime - states[0].t;
+            float extrapTime = cacheTime - states[0].t;
 
             //If the current time minus the most recent packet is less then extrapolate
             if (extrapTime < 1.0F && states[0] != null && states[1] != null)

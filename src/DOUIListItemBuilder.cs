@@ -26,7 +26,7 @@ public class DOUIListItemBuilder : DOUIListBoxControl
 
 	protected virtual GameObject _CreateGO()
 	{
-		GameObject gobj = (GameObject)Instantiate(_itemPrefab);
+		GameObject gobj = Instantiate(_itemPrefab);
 		return gobj;
 	}
 

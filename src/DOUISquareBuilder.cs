@@ -78,7 +78,7 @@ public class DOUISquareBuilder : MonoBehaviour, IDOUISquareBuilder
 
 	protected virtual GameObject _InstantiateGO(int number)
 	{
-		GameObject gobj = (GameObject)Instantiate(_itemPrefab);
+		GameObject gobj = Instantiate(_itemPrefab);
 		gobj.name = GetItemName(number);
 		gobj.transform.parent = transform;
 

@@ -35,7 +35,7 @@ public class DOWaitingDots : MonoBehaviour
 		_curNumber = 0;
 		_isSwitchOn = true;
 
-		StartCoroutine_Auto(IEWaiting(refreshRate));
+		StartCoroutine(IEWaiting(refreshRate));
 	}
 
 	/// <summary>

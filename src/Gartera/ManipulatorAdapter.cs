@@ -58,13 +58,13 @@ public class ManipulatorAdapter : MonoBehaviour {
     private void _OnPress(Manipulator manipulator) {
         if (OnPressObject != null) {
     	    // The method named by OnPress receives the manipulator as its only argument.
-    	    OnPressObject.SendMessage(OnPress, (object)manipulator);
+    	    OnPressObject.SendMessage(OnPress, manipulator);
         }
     }
 	
     private void _OnRelease(Manipulator manipulator) {
         if (OnReleaseObject != null) {
-        	OnReleaseObject.SendMessage(OnRelease, (object)manipulator);
+        	OnReleaseObject.SendMessage(OnRelease, manipulator);
         }
     }
 	

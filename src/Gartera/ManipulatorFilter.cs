@@ -63,13 +63,13 @@ namespace Gartera {
 		
 	    private void OnPress(Manipulator manipulator) {
 	        if (_OnPressObject != null && _IsFilter(manipulator.startPositionGUI)) {
-	    	    _OnPressObject.SendMessage(_OnPress, (object)manipulator);
+	    	    _OnPressObject.SendMessage(_OnPress, manipulator);
 	        }
 	    }
 		
 	    private void OnRelease(Manipulator manipulator) {
 	        if (_OnReleaseObject != null && _IsFilter(manipulator.curPositionGUI)) {
-	        	_OnReleaseObject.SendMessage(_OnRelease, (object)manipulator);
+	        	_OnReleaseObject.SendMessage(_OnRelease, manipulator);
 	        }
 	    }
 		

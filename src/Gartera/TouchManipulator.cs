@@ -21,7 +21,7 @@ public class TouchManipulator : Manipulator {
 	protected override Vector3 _GetCurPosition() {
 		// With no touch the position is zero, so after a release the current position reads as the
 		// origin.
-		if (Input.touchCount == 0) return new Vector3(0, 0, 0);
+		if (Input.touchCount == 0) return Vector3.zero;
 		return new Vector3(
 			Input.GetTouch(0).position.x,
 			Input.GetTouch(0).position.y);
@@ -41,7 +41,7 @@ public class TouchManipulator : Manipulator {
 	}
 	
 	public static Vector2 GetGUIPosition() {
-		if (Input.touchCount == 0) return (Vector2)new Vector3(0, 0, 0);
+		if (Input.touchCount == 0) return Vector2.zero;
 		return new Vector2(
 			Input.GetTouch(0).position.x,
 			Screen.height-Input.GetTouch(0).position.y);

@@ -49,7 +49,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Loop.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke(string methodName) { Loop.CancelInvoke(this, methodName); }
 		public Coroutine StartCoroutine(IEnumerator routine) { return Loop.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Loop.StartCoroutine(this, routine); }
 	}
 
 	public sealed class Coroutine
