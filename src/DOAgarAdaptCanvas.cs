@@ -56,9 +56,7 @@ public class DOAgarAdaptCanvas : MonoBehaviour {
 
 			if (_adaptText) _AdaptChildText(rt.gameObject, coef);
 
-			DOAgarAdaptCanvas canvasAdapter;
-
-			canvasAdapter = rt.gameObject.GetComponent<DOAgarAdaptCanvas>();
+			DOAgarAdaptCanvas canvasAdapter = rt.gameObject.GetComponent<DOAgarAdaptCanvas>();
 
 			if (canvasAdapter != null) canvasAdapter.AdaptChild(coef);
 		}

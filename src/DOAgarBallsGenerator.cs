@@ -86,7 +86,7 @@ public class DOAgarBallsGenerator : MonoBehaviour {
 			return;
 		
 		_ballsCount++;
-		var ball = _CreateBall();
+		_CreateBall();
 	}
 	
 	private GameObject _CreateBall()

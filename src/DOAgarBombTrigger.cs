@@ -27,7 +27,6 @@ public class DOAgarBombTrigger : MonoBehaviour
 		// Trigger colliders are skipped so only solid circle bodies set it off.
 		if( !_activate || other.isTrigger ){ return; }
 		
-		DOAgarPlayerCircle circle = other.GetComponent<DOAgarPlayerCircle>();
 		_bomb.Boom();
 	}
 	

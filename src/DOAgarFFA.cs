@@ -113,8 +113,7 @@ public class DOAgarFFA : MonoBehaviour {
     private Queue<PlayerStartInfo> _pcQ = new Queue<PlayerStartInfo>();
     void Update () {
         if(Network.isServer && _pcQ.Count != 0) {
-            PlayerStartInfo _info = _pcQ.Dequeue();
-            _InitializePlayer(_info);
+            _InitializePlayer(_pcQ.Dequeue());
         }
 	}
 

@@ -24,8 +24,6 @@ public class DOAgarFieldBound : MonoBehaviour {
 	
 	private Vector3 HandlePosition(Vector3 pos, Vector3 size)
 	{
-		// result is never used. The modified pos is what gets returned.
-		Vector3 result = pos;
 		switch(_side)
 		{
 		case Side.BOTTOM:

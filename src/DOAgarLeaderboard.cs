@@ -105,9 +105,7 @@ public class DOAgarLeaderboard : MonoBehaviour {
 		// Rank follows the dictionary's ascending key order, so the smallest key is shown as place
 		// 1.
 		foreach (KeyValuePair<int, string> pair in names) {				
-			Text text = _places[rank-1].text;
-
-			text.text = " " + rank.ToString() + " " + pair.Value;
+			_places[rank-1].text.text = " " + rank.ToString() + " " + pair.Value;
 
 			if (++rank > count) break;
 		}
@@ -130,9 +128,7 @@ public class DOAgarLeaderboard : MonoBehaviour {
 		// Keys are percentages shown rounded; equal percentages cannot appear twice since keys are
 		// unique.
 		foreach (KeyValuePair<float, string> pair in names) {				
-			Text text = _places[rank-1].text;
-
-			text.text = pair.Value + " " + pair.Key.ToString("0") + "%";
+			_places[rank-1].text.text = pair.Value + " " + pair.Key.ToString("0") + "%";
 
 			if (++rank > count) break;
 		}

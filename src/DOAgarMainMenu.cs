@@ -47,8 +47,7 @@ public class DOAgarMainMenu : MonoBehaviour {
 	private void _InitializeServerList() {
 		List<DOAgarGameServerParameters> servers = DOAgarApp.i.config.servers;
 		for(int i = 0; i < servers.Count; ++i) {
-			string serverName = servers[i].name;
-			_serversList.container.AddItem(serverName, i);
+			_serversList.container.AddItem(servers[i].name, i);
 		}
 	}
 

@@ -86,8 +86,7 @@ public class DOAgarMainServer : MonoBehaviour {
     }
 
     private DOAgarGameServerParameters _GetRandomRoom() {
-        int _num = Random.Range(0, _servers.list.Count);
-        return _servers.list[_num];
+        return _servers.list[Random.Range(0, _servers.list.Count)];
     }
 
     public int connectionNumber { get; private set;}

@@ -64,10 +64,8 @@ public class DOAgarPlayerCircleAdapter : MonoBehaviour
   private DOAgarPlayerCircle _InstantiateCircle(Vector3 pos,  
     float __weight, NetworkViewID netID, NetworkViewID localID)
   {    
-    DOAgarPlayerCircle circle = CreateAndInitCircle(pos, 
+    return CreateAndInitCircle(pos, 
       __weight, localID);
-    
-    return circle;  
   }
 
   public DOAgarPlayerCircle CreateAndInitCircle(Vector3 pos,
@@ -94,8 +92,6 @@ public class DOAgarPlayerCircleAdapter : MonoBehaviour
        pos, 
        Quaternion.identity) as GameObject;
     
-    DOAgarPlayerCircle circle = go.GetComponent<DOAgarPlayerCircle>();   
-    
-    return circle;
+    return go.GetComponent<DOAgarPlayerCircle>();
   }  
 }

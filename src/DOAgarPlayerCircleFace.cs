@@ -39,11 +39,9 @@ public class DOAgarPlayerCircleFace : MonoBehaviour
 
   public void UpdateAvatar(DOAgarPlayerController pc)
   {
-    Sprite sprite = DOAgarSkins.i.GetSprite(
+    SetAvatar(DOAgarSkins.i.GetSprite(
       pc.playerData.config.avatarType,
-      pc.playerData.config.avatarNum);
-
-    SetAvatar(sprite);
+      pc.playerData.config.avatarNum));
   }
 
   public void SetAvatar(Sprite sprite)

@@ -638,15 +638,11 @@ public class DOAgarPlayerController : MonoBehaviour
 			direct = new Vector2(0.5f, 0.5f);
 		}
 
-		direct = direct.AdaptVectorToPower(_power);
-		return direct;
+		return direct.AdaptVectorToPower(_power);
 	}
     private Vector2 _GetRandomDirection(DOAgarPlayerCircle __circle, float power)
     {
-        Vector2 direct = new Vector2(Random.Range(0.1f, 1f), Random.Range(0.1f, 1f));
-
-        direct = direct.AdaptVectorToPower(power);
-        return direct;
+        return new Vector2(Random.Range(0.1f, 1f), Random.Range(0.1f, 1f)).AdaptVectorToPower(power);
     }
 
     private Vector2 _GetDirectionByMode(SplitMode mode, DOAgarPlayerCircle __circle, Vector2 __direction)

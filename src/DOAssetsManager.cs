@@ -38,13 +38,11 @@ public class DOAssetsManager<T> : MonoBehaviour where T : UnityEngine.Object, ne
 	}
 
 	virtual public T LoadAsset(int number) {
-		T asset = Resources.Load<T>(GetAssetPath(number));
-		return asset;
+		return Resources.Load<T>(GetAssetPath(number));
 	}
 
 	virtual public T[] LoadAllAssets() {
-		T[] ass = Resources.LoadAll<T>(_resourceFolderPath);
-		return ass;
+		return Resources.LoadAll<T>(_resourceFolderPath);
 	}
 	
 	virtual public void UnloadAsset(int number) {

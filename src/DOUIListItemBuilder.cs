@@ -26,8 +26,7 @@ public class DOUIListItemBuilder : DOUIListBoxControl
 
 	protected virtual GameObject _CreateGO()
 	{
-		GameObject gobj = Instantiate(_itemPrefab);
-		return gobj;
+		return Instantiate(_itemPrefab);
 	}
 
 	public virtual void InitializeTransform(RectTransform itemRT, int number)

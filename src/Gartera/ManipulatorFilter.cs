@@ -23,7 +23,6 @@ namespace Gartera {
 		/// not reflected.
 		/// </summary>
 		void Awake() {
-			Vector4 rect = Vector4.zero;
 			// Local corners are offset plus or minus half the size; offset (0,0) and size (2,1)
 			// give (-1, 0.5) and (1, -0.5).
 			Vector3 topleft = _collider.offset;

@@ -15,8 +15,7 @@ public class YDebug {
     public static void Log(string str, string name) {
         Debug.Log(name);
         // The name comes first, then each line as its own entry.
-        string[] list = str.Split('\n');
-        foreach (string s in list) {
+        foreach (string s in str.Split('\n')) {
             Debug.Log(s);
         }
     }
@@ -28,8 +27,7 @@ public class YDebug {
     }
     public static void Log<T>(T[,] arr, string name) {
         Debug.Log(name);
-        string[] list = YString.To<T>(arr).Split('\n');
-        foreach (string s in list) {
+        foreach (string s in YString.To<T>(arr).Split('\n')) {
             Debug.Log(s);
         }
     }

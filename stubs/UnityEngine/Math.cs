@@ -55,11 +55,6 @@ namespace UnityEngine
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
-	public struct Vector4
-	{
-		public static Vector4 zero { get { return new Vector4(); } }
-	}
-
 	public struct Quaternion
 	{
 		internal float x, y, z, w;

@@ -90,8 +90,7 @@ namespace Gartera.YTextures {
 		}
 		
 		public Vector2 getTiling(Vector3 size) {
-			Vector2 value = new Vector2(size.x, size.y);
-			return getTiling(value);
+			return getTiling(new Vector2(size.x, size.y));
 		}
 		
 		/// <summary>
@@ -99,11 +98,10 @@ namespace Gartera.YTextures {
 		/// give 4 repeats.
 		/// </summary>
 		public Vector2 getTiling(Vector2 size) {
-			Vector2 value = new Vector2(
+			return new Vector2(
 				X_tiling * size.x / _normalSize.x, 
 				Y_tiling * size.y / normalSize.y
 			);
-			return value;
 		}
 		
 
