@@ -284,7 +284,7 @@ public class DOAgarPlayerController : MonoBehaviour
         }
 
         // Avatar types 3 and up are dropped.
-        if (type >= 3) {
+        if (type >= (int)DOAgarSkins.Type.END) {
             return;
         }
 

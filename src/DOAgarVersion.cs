@@ -29,7 +29,7 @@ public class DOAgarVersion : MonoBehaviour
 	{
 		// Any value outside 0..5 maps to NEW_VER, so unknown or negative numbers are treated as
 		// the newest version rather than failing the cast.
-		if( ver >= 6 || ver < 0 ){
+		if( ver >= (int)EAppVersion.NEW_VER || ver < 0 ){
 			return EAppVersion.NEW_VER;
 		}
 		return (EAppVersion)ver;
