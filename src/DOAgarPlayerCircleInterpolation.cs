@@ -61,7 +61,7 @@ public class DOAgarPlayerCircleInterpolation : DOInterpolation {
 
 	private float _curLerp;
 
-	private float _lastFixedDeltaTime;
+	private float _lastFixedTime;
 	/*OO_FPS_FIX*/
 
 	void Start() {
@@ -90,7 +90,7 @@ public class DOAgarPlayerCircleInterpolation : DOInterpolation {
 		base.Awake();
 
 		/*OO_FPS_FIX*/
-		_lastFixedDeltaTime = Time.fixedTime;
+		_lastFixedTime = Time.fixedTime;
 	}
 
 	/// <summary>

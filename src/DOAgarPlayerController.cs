@@ -445,7 +445,6 @@ public class DOAgarPlayerController : MonoBehaviour
 	public void SplitCircles()
 	{
 		YDebug.Logmode("SplitCircles: " + _circles.Count);
-		int num_split = 0;
 		// Works on a copy because splitting adds circles to _circles while the loop runs.
 		foreach (DOAgarPlayerCircle circle in _circles.ToArray()) {
 			if (IsFull()) {
@@ -454,7 +453,6 @@ public class DOAgarPlayerController : MonoBehaviour
 
 			if (circle.weight >= DOAgarGameConfig.i.minMassToSplit && circle.IsValid()) {
 	            SplitCircleIntoEqualParts(circle, 2, Vector2.zero, SplitMode.SIMPLE);
-	            num_split ++;
 	        }
 		}
 	}
