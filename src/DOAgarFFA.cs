@@ -156,9 +156,9 @@ public class DOAgarFFA : MonoBehaviour {
     }
 
     public GameObject CreateServerController() {
-        GameObject _server = Instantiate(_serverObject, _serverObject.transform.position, Quaternion.identity) as GameObject;
-        _server.name = "Server";
-        return _server;
+        GameObject _serverGO = Instantiate(_serverObject, _serverObject.transform.position, Quaternion.identity) as GameObject;
+        _serverGO.name = "Server";
+        return _serverGO;
     }
 
     public class PlayerStartInfo {
