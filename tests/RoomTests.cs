@@ -116,6 +116,14 @@ public class RoomTests : ExampleRun
 
 	static float Dist(Vector3 a, Vector3 b) { return Vector3.Distance(new Vector3(a.x, a.y, 0), new Vector3(b.x, b.y, 0)); }
 
+	// How far the point p is off the way from a to b.
+	static float Off(Vector3 p, Vector3 a, Vector3 b)
+	{
+		float dx = b.x - a.x, dy = b.y - a.y, length2 = dx * dx + dy * dy;
+		float t = length2 == 0 ? 0 : Math.Clamp(((p.x - a.x) * dx + (p.y - a.y) * dy) / length2, 0, 1);
+		return Dist(p, new Vector3(a.x + dx * t, a.y + dy * t, 0));
+	}
+
 	const string AliceCircle = "Players/Alice/Circles/Circle(Clone)", BobCircle = "Players/Bob/Circles/Circle(Clone)";
 
 	[Fact]
@@ -135,17 +143,25 @@ public class RoomTests : ExampleRun
 		room.Type("axis 0 0");
 		Assert.True(Pos(Dump(room, "Server")).y > camera.y + 3, "the room's camera stays");
 
-		// The room's saws and food are here; food eaten here was decided there.
+		// The room's saws and food are here; food eaten here was decided there. Wherever the room placed
+		// Bob's circle, Alice keeps off it (one of them heavier would eat the other): the food whose way
+		// from her passes it farthest, the room's copy going a fifth beyond (its extrapolation).
 		Assert.Equal(3, Match.Roots("Saw(Clone)"));
-		GameObject food = Engine.Find("Food(Clone)");
+		Vector3 bobAt = Pos(Dump(room, BobCircle)), from = circle.transform.position;
+		GameObject food = Resources.FindObjectsOfTypeAll(typeof(DOAgarBall)).Cast<DOAgarBall>().Where(b => b.name == "Food(Clone)")
+			.OrderBy(b => Off(bobAt, from, from + (b.transform.position - from) * 1.2f)).Last().gameObject;
 		float weight = circle.weight;
 		circle.transform.position = food.transform.position;
 		StepUntil(() => food == null, "food eaten");
 		Assert.True(circle.weight >= weight + 10, "weight " + circle.weight + _log + room.Output);
 
-		// Moved here: the room places it where Alice says, Bob smooths it there.
+		// Moved here, toward the centre along the axis whose line passes Bob farther off: the room places it
+		// where Alice says, Bob smooths it there.
 		Vector3 start = circle.transform.position;
-		Engine.Command(start.x > 0 ? "axis -1 0" : "axis 1 0");
+		if (Mathf.Abs(bobAt.y - start.y) > Mathf.Abs(bobAt.x - start.x))
+			Engine.Command(start.x > 0 ? "axis -1 0" : "axis 1 0");
+		else
+			Engine.Command(start.y > 0 ? "axis 0 -1" : "axis 0 1");
 		StepFor(0.6);
 		Engine.Command("axis 0 0");
 		StepFor(0.6);
